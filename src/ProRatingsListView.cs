@@ -1,0 +1,72 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Newtonsoft.Json.Linq;
+
+/// <summary>
+/// Rating list whose filters come from the country and status dropdowns.
+/// </summary>
+public class ProRatingsListView : ProListViewComponent
+{
+    public Dropdown dropdownCountry;
+    public Dropdown dropdownStatus;
+
+    int oldCountryId;
+    int oldStatusId;
+
+    protected override void RequestExecution()
+    {
+        int countryId = Hlp.SelectId(dropdownCountry);
+        int statusId = Hlp.SelectId(dropdownStatus);
+
+        // Remembers the filters of the last request, so a dropdown event that changes nothing does
+        // not reset the list.
+        oldStatusId = statusId;
+        oldCountryId = countryId;
+
+        Hlp.Request.DoGetRating(this, page, string.Empty, statusId, countryId, -1, 1);
+
+    }
+
+    protected override void ResponseProccessing(string action, JObject args)
+    {
+        // Only responses tagged with request id 1 are handled, which matches the id sent in
+        // RequestExecution.
+        if (action == "chess.rating.response" && (int)args["request_id"] == 1)
+        {
+            AddPositionColumn(args);
+            Hlp.Callback.Run(() => { Populate(args); });
+        }
+    }
+
+    protected void AddPositionColumn(JObject args)
+    {
+        int itemCount   = (int)args["item_cnt"];
+        // Gives the 1-based rank of each row across pages, for example page 2 with 40 items per
+        // page starts at 81.
+        int offset      = page * itemCount + 1; // 0*40+1
+        JArray data     = (JArray)args["data"];
+
+        if (data == null)
+            return;
+
+        for (int i = 0; i < data.Count; i++)
+        {
+            JObject item = (JObject)data[i];
+            item["virtual_position"] = offset + i;
+        }
+    }
+
+    public void OnDropDownValueChanged()
+    {
+        int countryId = Hlp.SelectId(dropdownCountry);
+        int statusId = Hlp.SelectId(dropdownStatus);
+
+        // Any real filter change starts over from page 0.
+        if (oldCountryId != countryId || oldStatusId != statusId)
+        {
+            Hlp.VFX.PlayButtonClickSound();
+            Reset();
+            RequestPage(0, string.Empty);
+        }
+    }
+}

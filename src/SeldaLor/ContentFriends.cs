@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace SeldaLor
+{
+    public class ContentFriends : WindowContent
+    {
+        public ProFriendsListView friendsListView;
+
+        public override void OnShow()
+        {
+            // Friends list loads with parameter 2 before Init.
+            friendsListView.SetParams(2);
+            friendsListView.Init();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SeldaLor
+{
+    public class MainWindowController : WindowController
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace SeldaLor
+{
+    public class PawnStrategy : IGameStrategy
+    {
+        public bool IsValidStep(Piece piece, BoardPosition next, BoardPosition[,] board)
+        {
+            // Every step passes this check, including diagonal moves.
+            return true;
+        }
+
+        // Получить позиции на которые могут переместиться фигура
+        public List<BoardPosition> GetValidPositions(Piece piece, BoardPosition[,] board)
+        {
+            // This always returns an empty list.
+            List<BoardPosition> positions = new List<BoardPosition>();
+            return positions;
+        }
+    }
+
+}
