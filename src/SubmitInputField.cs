@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// InputField that raises onKeyboardDone when the on-screen keyboard finishes without being

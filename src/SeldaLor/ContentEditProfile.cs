@@ -2,7 +2,6 @@ namespace SeldaLor
 {
     using Fenrelio;
     using Fenrelio.Event;
-    using Fenrelio.UI;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Fenrelio;
 using Fenrelio.Event;
-using Fenrelio.Localize;
 using Facebook.Unity;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Hlp;
+using static Hlp;
 
 
 namespace Fenrelio.Net.Routing

@@ -1,0 +1,132 @@
+// Stand-in for the game server: its web API on HTTP (locales, translations, countries, OAuth uid,
+// avatar upload) and the images behind every URL it hands out (a 1x1 PNG unless uploaded).
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+
+namespace Server
+{
+    public partial class GameServer
+    {
+        protected static readonly byte[] Png = Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+        protected static readonly string[][] Locales = { new[] { "1", "ru", "Русский" }, new[] { "2", "en", "English" } };
+        protected readonly JArray countries;
+        protected readonly ConcurrentDictionary<string, byte[]> uploads = new ConcurrentDictionary<string, byte[]>();
+        protected HttpListener http;
+        protected int uploadSeq;
+
+        protected void StartHttp()
+        {
+            http = new HttpListener();
+            http.Prefixes.Add("http://+:" + httpPort + "/");
+            http.Start();
+            new Thread(() =>
+            {
+                while (running && http.IsListening)
+                {
+                    try
+                    {
+                        HttpListenerContext ctx = http.GetContext();
+                        ThreadPool.QueueUserWorkItem(_ => Serve(ctx));
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        protected void StopHttp()
+        {
+            try
+            {
+                http?.Close();
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+        }
+
+        protected void Serve(HttpListenerContext ctx)
+        {
+            string path = ctx.Request.Url.AbsolutePath.TrimEnd('/');
+            try
+            {
+                if (path.StartsWith("/img/"))
+                {
+                    byte[] png;
+                    Answer(ctx, uploads.TryGetValue(path, out png) ? png : Png, "image/png");
+                }
+                else if (path == "/api/locales")
+                {
+                    Json(ctx, new { data = Locales.Select(l => new { id = int.Parse(l[0]), code = l[1], title = l[2], flag = Api + "/img/flags/" + l[1] + ".png" }) });
+                }
+                else if (path.StartsWith("/api/strings/"))
+                {
+                    string[] locale = Locales.FirstOrDefault(l => l[0] == path.Substring(13)) ?? Locales[0];
+                    Answer(ctx, File.ReadAllBytes(Path.Combine(dataDir, "strings." + locale[1] + ".json")), "application/json");
+                }
+                else if (path == "/api/countries")
+                {
+                    Json(ctx, new { data = countries.Select(x => new { id = (int)x["id"], title = (string)x["title"] }) });
+                }
+                else if (path == "/api/oauth")
+                {
+                    string platform = ctx.Request.QueryString["platform"] ?? string.Empty, token = ctx.Request.QueryString["token"] ?? string.Empty;
+                    string hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(token))).Substring(0, 16).ToLowerInvariant();
+                    Json(ctx, token.Length == 0 ? (object)new { result = 5 } : new { result = 0, uid = platform + ":" + hash });
+                }
+                else if (path == "/api/upload")
+                {
+                    MemoryStream body = new MemoryStream();
+                    ctx.Request.InputStream.CopyTo(body);
+                    string file = "/img/avatars/" + Interlocked.Increment(ref uploadSeq) + ".png";
+                    uploads[file] = body.Length > 0 ? body.ToArray() : Png;
+                    Json(ctx, new { result = 0, data = Api + file });
+                }
+                else
+                {
+                    ctx.Response.StatusCode = 404;
+                    Json(ctx, new { result = 6 });
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("[server] http " + path + ": " + e.Message);
+                try
+                {
+                    ctx.Response.StatusCode = 500;
+                    ctx.Response.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
+        protected void Json(HttpListenerContext ctx, object body)
+        {
+            Answer(ctx, Encoding.UTF8.GetBytes(JObject.FromObject(body).ToString(Newtonsoft.Json.Formatting.None)), "application/json");
+        }
+
+        protected void Answer(HttpListenerContext ctx, byte[] bytes, string type)
+        {
+            if (Verbose)
+            {
+                Console.WriteLine("http " + ctx.Request.Url + " -> " + ctx.Response.StatusCode + ", " + bytes.Length + " bytes");
+            }
+            ctx.Response.ContentType = type;
+            ctx.Response.ContentLength64 = bytes.Length;
+            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            ctx.Response.Close();
+        }
+    }
+}
