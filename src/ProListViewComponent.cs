@@ -124,9 +124,16 @@ public class ProListViewComponent : MonoBehaviour, Fenrelio.Event.IEventListener
 
     /// <summary>
     /// Main thread only. Pages = ceil(count / item_cnt); the pager takes the last page index.
+    /// A list hidden meanwhile is skipped (its items and badges cannot find their views while
+    /// inactive); showing it again requests anew.
     /// </summary>
     protected void Populate(JObject response)
     {
+        if (!listView.gameObject.activeInHierarchy)
+        {
+            return;
+        }
+
         loading = false;
         listView.HideLoadingIndicator();
 

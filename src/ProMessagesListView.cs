@@ -52,10 +52,9 @@ public class ProMessagesListView : ProListViewComponent
 
     protected override void ResponseProccessing(string action, JObject args)
     {
-        // A closed chat is not filled: its items find this view only while it is active.
         if (action == "chat.messages.response" && (int?)args["request_id"] == RequestId())
         {
-            Hlp.Callback.Run(() => { if (gameObject.activeInHierarchy) Populate(args); });
+            Hlp.Callback.Run(() => { Populate(args); });
         }
     }
 

@@ -31,10 +31,16 @@ namespace SeldaLor
         }
 
         /// <summary>
-        /// Rows are new each time, so no countdown of an earlier list keeps running.
+        /// Rows are new each time, so no countdown of an earlier list keeps running. A window
+        /// closed meanwhile is left as it is; opening it requests anew.
         /// </summary>
         protected void Populate(JObject args)
         {
+            if (!missionsListView.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+
             JArray data = args[Constants.RKData] as JArray ?? new JArray();
 
             missionsListView.HideLoadingIndicator();

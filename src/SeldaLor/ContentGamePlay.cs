@@ -89,6 +89,7 @@ namespace SeldaLor
         {
             base.OnShow();
             spectatorsView.OnContentGamePlayShow();
+            Hlp.Chess.Redraw();
         }
 
         /// <summary>
@@ -220,8 +221,11 @@ namespace SeldaLor
                         UpdateBars(args[Constants.RKUsers] as JArray);
                     break;
                 case "chess.watchers.response":
-                    spectatorsView.Add((JArray)args[Constants.RKUsers]);
-                    spectatorsView.SetCounter(UIChessManager.ReadInt(args, Constants.RKUsersCount));
+                    if (args[Constants.RKUsers] is JArray)
+                    {
+                        spectatorsView.Add((JArray)args[Constants.RKUsers]);
+                        spectatorsView.SetCounter(UIChessManager.ReadInt(args, Constants.RKUsersCount));
+                    }
                     break;
                 case "chess.result":
                     Hlp.Scene.OpenWindow(Constants.IWFinish);

@@ -179,10 +179,18 @@ namespace VelveLia
         }
 
         #region Drawing
-        protected void Redraw()
+        /// <summary>
+        /// Draws the pieces, captured pieces and the last move; a hidden board is drawn when the
+        /// content is shown (the UI helpers find only active images).
+        /// </summary>
+        public void Redraw()
         {
-            Unselect();
             dragged = null;
+            if (game == null || board == null)
+                return;
+            Unselect();
+            if (!board.figuresWrapper.activeInHierarchy)
+                return;
             GameObject wrapper = board.figuresWrapper;
             Rect rect = wrapper.GetComponent<RectTransform>().rect;
             Hlp.Scene.ClearChilds(wrapper);
@@ -302,7 +310,7 @@ namespace VelveLia
         #region Input
         protected bool CanMove()
         {
-            return game != null && !endGame && !waiting &&
+            return game != null && !endGame && !waiting && board.figuresWrapper.activeInHierarchy &&
                 (state == ChessBoardState.OfflineGame || (state == ChessBoardState.OnlineGame && game.WhoseTurn == side));
         }
 

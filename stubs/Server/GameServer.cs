@@ -102,11 +102,11 @@ namespace Server
 
         protected void OnFrame(Conn c, JObject req)
         {
-            string cmd = (string)req["command"];
             Log("<- ", req);
             lock (sync)
             {
                 Action<Conn, JObject> handler;
+                string cmd = req["command"] as JValue == null ? null : req["command"].ToString();
                 if (cmd == null || !handlers.TryGetValue(cmd, out handler))
                 {
                     return;
