@@ -52,17 +52,17 @@ namespace Tests
 
     public static class Game
     {
-        public static StandIn Server { get; private set; }
+        public static StandIn Backend { get; private set; }
         static int run;
 
         public static void StartServer()
         {
-            if (Server == null)
+            if (Backend == null)
             {
-                Server = new StandIn();
-                AppDomain.CurrentDomain.ProcessExit += (s, e) => Server.Stop();
+                Backend = new StandIn();
+                AppDomain.CurrentDomain.ProcessExit += (s, e) => Backend.Stop();
             }
-            Server.Start();
+            Backend.Start();
         }
 
         /// <summary>A new run of the app: a fresh scene (and, unless kept, a fresh data folder and device); waits for the login window.</summary>
@@ -73,7 +73,7 @@ namespace Tests
                 Environment.SetEnvironmentVariable("GAME_DATA", Path.Combine(Path.GetTempPath(), "chessbet-tests", Environment.ProcessId + "-" + run++));
                 Environment.SetEnvironmentVariable("GAME_DEVICE", "device-" + Guid.NewGuid().ToString("N"));
             }
-            if (server && Server == null)
+            if (server && Backend == null)
             {
                 StartServer();
             }
@@ -86,6 +86,7 @@ namespace Tests
             if (login)
             {
                 Until(() => Inspector.IsOpen(IWLogin) && Connected());
+                Frames(2);
             }
         }
 
@@ -174,7 +175,7 @@ namespace Tests
             return Window<GeneralWindowController>(IWGeneral);
         }
 
-        /// <summary>Registers and logs in through the login window (the daily-bonus dialog closed).</summary>
+        /// <summary>Registers and logs in through the login window, up to the last login reply (the bets) with the daily-bonus dialog closed.</summary>
         public static GeneralWindowController Player(string name, string password = "pw")
         {
             using (Peer p = new Peer())
@@ -182,7 +183,7 @@ namespace Tests
                 p.Ask("user.register", new { username = name, password, email = name + "@example.org" });
             }
             GeneralWindowController general = Login(name, password);
-            Until(() => Open(IWMoneyBonus));
+            Until(() => Open(IWMoneyBonus) && Hlp.Session.GetBets() != null);
             CloseTop();
             return general;
         }

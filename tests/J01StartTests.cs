@@ -26,7 +26,7 @@ namespace Tests
             Assert.Equal(2, Hlp.Locales.GetLocaleList().Count);
             Assert.NotEmpty(Hlp.Locales.GetCountryList());
             Assert.Equal("Вход", Tr(ETLogin));
-            Assert.Contains(ETLogin + ": Вход", Inspector.Texts(Window<LoginWindowController>(IWLogin).gameObject));
+            Until(() => Inspector.Texts(Window<LoginWindowController>(IWLogin).gameObject).Contains(ETLogin + ": Вход"));
             Until(() => scene.splashScreen == null);
             Assert.False(Inspector.Find<DeveloperBar>().gameObject.activeInHierarchy);
         }

@@ -143,7 +143,9 @@ namespace SeldaLor
         /// </summary>
         public void StartGameEvent()
         {
-            Hlp.Request.ListenStartAction((IEventListener)Hlp.GetController(Constants.IWGeneral));
+            IEventListener general = (IEventListener)Hlp.GetController(Constants.IWGeneral);
+            Hlp.Request.ListenStartAction(general);
+            Hlp.Request.ListenJoinResponseAction(general);
             Hlp.Request.ListenFinishAction(this);
             Hlp.Request.Listen("chess.diagram.response", this);
             Hlp.Request.Listen("chat.send.response", this);
@@ -217,11 +219,12 @@ namespace SeldaLor
 
         /// <summary>
         /// A message from another player: the notice, and one more unread in the game chat or the
-        /// private messages. Nothing when the chat window is open, which shows it itself.
+        /// private messages. Nothing when the open chat window is that conversation: it shows it itself.
         /// </summary>
         protected void IncomingMessage(JObject args)
         {
-            if (Hlp.GetController(Constants.IWChat).gameObject.activeInHierarchy)
+            ChatWindowController chat = (ChatWindowController)Hlp.GetController(Constants.IWChat);
+            if (chat.gameObject.activeInHierarchy && chat.IsChatOf(args))
             {
                 return;
             }
