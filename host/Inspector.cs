@@ -251,7 +251,7 @@ namespace Host
             {
                 switch (c)
                 {
-                    case Text t when t.text.Length > 0: sb.AppendLine("  " + path + ": " + Clip(t.text)); break;
+                    case Text t when t.text.Length > 0 && go.transform.parent?.GetComponent<Dropdown>()?.captionText != t: sb.AppendLine("  " + path + ": " + Clip(t.text)); break;
                     case InputField i: sb.AppendLine("  " + path + " = \"" + i.text + "\" (input)"); break;
                     case Toggle t: sb.AppendLine("  " + path + " = " + (t.isOn ? "on" : "off") + " (toggle)"); break;
                     case Dropdown d:

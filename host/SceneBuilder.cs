@@ -66,6 +66,12 @@ namespace Host
             (ICOnlineGames, new[] { typeof(WindowContent), typeof(ProOnlineGamesListView) }), (ICEditProfile, new[] { typeof(ContentEditProfile) }),
         };
 
+        /// <summary>Views a window holds that no field names (found by the code that uses them).</summary>
+        static readonly Dictionary<string, (string name, Type type)[]> Extras = new Dictionary<string, (string, Type)[]>
+        {
+            [IWSelling] = new[] { ("history", typeof(ProCashListView)) },
+        };
+
         /// <summary>Static captions (LocalizedLabel: the object's name is the translation key) per window.</summary>
         static readonly Dictionary<string, string[]> Labels = new Dictionary<string, string[]>
         {
@@ -126,6 +132,9 @@ namespace Host
             ["ProBoardView.arrowMove"] = (false, new[] { typeof(Image) }),
         };
 
+        /// <summary>Grid objects with their cells (an Image and a Button, a Text inside), as the scene lays them out.</summary>
+        static readonly Dictionary<string, int> Cells = new Dictionary<string, int> { ["ProCalendarView.gameObjectDays"] = 49 };
+
         /// <summary>Fields placed under another field's object of the same component, as the scene nests them.</summary>
         static readonly Dictionary<string, string> Parents = new Dictionary<string, string>
         {
@@ -133,6 +142,12 @@ namespace Host
             ["LoginWindowController.btnSocVkontakte"] = "blockSocialButtons", ["LoginWindowController.btnSocMailRu"] = "blockSocialButtons",
             ["SceneManager.downloadBarText"] = "downloadBar", ["SceneManager.buttonTryConnectAgain"] = "connectionProblemsSection",
             ["GeneralWindowController.opponentSearchBarText"] = "opponentSerachBar",
+            ["UniversalListView.buttonNext"] = "..", ["UniversalListView.buttonPrev"] = "..", ["UniversalListView.textPager"] = "..",
+            ["SettingsWindowController.imageBoards"] = "mainPopup", ["SettingsWindowController.imageFigures"] = "mainPopup",
+            ["SettingsWindowController.toggleSound"] = "mainPopup", ["SettingsWindowController.togglePromotion"] = "mainPopup",
+            ["SettingsWindowController.toggleMoveClick"] = "mainPopup", ["SettingsWindowController.toggleMoveDragAndDrop"] = "mainPopup",
+            ["SettingsWindowController.allBoardsColors"] = "boardsPopup", ["SettingsWindowController.toggleColors"] = "boardsPopup",
+            ["SettingsWindowController.allBoardsFigures"] = "figuresPopup", ["SettingsWindowController.toggleFigures"] = "figuresPopup",
         };
 
         /// <summary>Objects hidden in the scene until the code shows them.</summary>
@@ -230,6 +245,14 @@ namespace Host
                 c.contents = Contents.Select(x => BuildContent(go, x.id, x.types)).ToArray();
                 c.defaultContentID = ICGame;
             }
+            (string name, Type type)[] extras;
+            if (Extras.TryGetValue(id, out extras))
+            {
+                foreach (var x in extras)
+                {
+                    Add(Child(go, x.name), x.type, x.type.Name, 1, new List<Type>());
+                }
+            }
             string[] keys;
             if (Labels.TryGetValue(id, out keys))
             {
@@ -263,7 +286,7 @@ namespace Host
             return go;
         }
 
-        /// <summary>Adds a component (and the ones it reads beside it) and fills its public fields.</summary>
+        /// <summary>Adds a component (with the ones it reads beside it, and a dropdown's caption or a scroll view's content as Unity's UI has them) and fills its public fields.</summary>
         Component Add(GameObject go, Type type, string path, int depth, List<Type> chain)
         {
             Component c = go.GetComponent(type) ?? go.AddComponent(type);
@@ -272,8 +295,16 @@ namespace Host
             {
                 foreach (Type m in more.Where(m => go.GetComponent(m) == null))
                 {
-                    go.AddComponent(m);
+                    Add(go, m, path, depth, chain);
                 }
+            }
+            if (c is Dropdown d && d.captionText == null)
+            {
+                d.captionText = Child(go, "Label").AddComponent<Text>();
+            }
+            else if (c is ScrollRect r && r.content == null)
+            {
+                r.content = (RectTransform)Child(go, "Content").transform;
             }
             if (type.Assembly == GameAssembly && depth <= MaxDepth)
             {
@@ -344,10 +375,14 @@ namespace Host
             return field.StartsWith("prefab", StringComparison.OrdinalIgnoreCase);
         }
 
-        /// <summary>The object a field's child goes under: the component's own, or another field's (Parents table).</summary>
+        /// <summary>The object a field's child goes under: the component's own, another field's (Parents table), or ".." its parent (a sibling).</summary>
         GameObject Parent(Component c, FieldInfo f, string path)
         {
             string under = (string)Lookup(Parents, c, path, f);
+            if (under == ".." && c.transform.parent != null)
+            {
+                return c.transform.parent.gameObject;
+            }
             object o = under == null ? null : c.GetType().GetField(under).GetValue(c);
             return o is GameObject g ? g : o is Component oc ? oc.gameObject : c.gameObject;
         }
@@ -371,14 +406,22 @@ namespace Host
 
         GameObject MakeObject(Component owner, FieldInfo f, string path, int depth, List<Type> chain)
         {
-            object spec = Lookup(Objects, owner, path.Substring(0, path.LastIndexOf('.')), f);
+            string at = path.Substring(0, path.LastIndexOf('.'));
+            object spec = Lookup(Objects, owner, at, f);
             var (prefab, parts) = spec == null ? (IsPrefab(f.Name), new Type[0]) : ((bool, Type[]))spec;
-            GameObject go = prefab ? Engine.CreatePrefab(f.Name) : Child(Parent(owner, f, path.Substring(0, path.LastIndexOf('.'))), f.Name);
+            GameObject go = prefab ? Engine.CreatePrefab(f.Name) : Child(Parent(owner, f, at), f.Name);
             foreach (Type t in parts)
             {
                 Add(go, t, path, depth + 1, chain);
             }
-            if (Hidden.Contains(path) || Hidden.Contains(owner.GetType().Name + "." + f.Name))
+            for (int i = 0; i < ((int?)Lookup(Cells, owner, at, f) ?? 0); i++)
+            {
+                GameObject cell = Child(go, "cell" + i);
+                cell.AddComponent<Image>();
+                cell.AddComponent<Button>();
+                Child(cell, "text").AddComponent<Text>();
+            }
+            if (Hidden.Contains(path))
             {
                 go.SetActive(false);
             }
@@ -418,21 +461,22 @@ namespace Host
         Array MakeArray(Component owner, FieldInfo f, string path, int depth, List<Type> chain)
         {
             Type e = f.FieldType.GetElementType();
-            Type[] kinds = (Type[])Lookup(Elements, owner, path.Substring(0, path.LastIndexOf('.')), f);
+            string at = path.Substring(0, path.LastIndexOf('.'));
+            GameObject parent = Parent(owner, f, at);
+            Type[] kinds = (Type[])Lookup(Elements, owner, at, f);
             FieldInfo id = e.IsValueType ? e.GetFields().FirstOrDefault(x => x.FieldType.IsEnum) : null;
-            object count = Lookup(Counts, owner, path.Substring(0, path.LastIndexOf('.')), f);
+            object count = Lookup(Counts, owner, at, f);
             int n = count != null ? (int)count : kinds != null ? kinds.Length : id != null ? Enum.GetValues(id.FieldType).Length : e == typeof(Sprite) ? 6 : 2;
             Array a = Array.CreateInstance(e, n);
             for (int i = 0; i < n; i++)
             {
-                string at = path + "[" + i + "]";
                 if (e == typeof(GameObject))
                 {
-                    a.SetValue(Child(owner.gameObject, f.Name + i), i);
+                    a.SetValue(Child(parent, f.Name + i), i);
                 }
                 else if (typeof(Component).IsAssignableFrom(e))
                 {
-                    a.SetValue(MakeComponent(owner.gameObject, kinds != null ? kinds[i] : e, f.Name + i, at, depth, chain, false), i);
+                    a.SetValue(MakeComponent(parent, kinds != null ? kinds[i] : e, f.Name + i, path + "[" + i + "]", depth, chain, false), i);
                 }
                 else if (e == typeof(Color))
                 {

@@ -23,7 +23,7 @@ public class ProListViewComponent : MonoBehaviour, Fenrelio.Event.IEventListener
     /// Starts over from the first page with the current search. The list view's own Init runs
     /// only once, because its Clear would also drop the indicators shown right after it.
     /// </summary>
-    public void Init()
+    public virtual void Init()
     {
         if (!initialized)
         {

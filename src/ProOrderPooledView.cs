@@ -76,7 +76,8 @@ public class ProOrderPooledView : MonoBehaviour {
         uiRating.text       = (string) data["rating"];
         uiTime.text         = UIStr.ShortTime((int) data["min_time"]);
         uiBet.text          = (string) data["bet"];
-        status              = (int) data["status"];
+        // Shown open (SlideIn unlocks), so the lookup after the slide locks a blocked order.
+        status              = Constants.OSNew;
 
         int betType         = (int) data["bet_type"];
         // Emerald is the default icon; only bet_type 1 switches to gold.

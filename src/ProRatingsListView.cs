@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json.Linq;
+using SeldaLor;
 
 /// <summary>
 /// Rating list whose filters come from the country and status dropdowns.
@@ -12,6 +15,34 @@ public class ProRatingsListView : ProListViewComponent
 
     int oldCountryId;
     int oldStatusId;
+
+    /// <summary>
+    /// Fills the filters (all countries, then those of LocalesManager by name; the rating period)
+    /// in the current language, keeping the chosen ids, then loads page 0.
+    /// </summary>
+    public override void Init()
+    {
+        List<Dropdown.OptionData> countries = new List<Dropdown.OptionData>();
+        foreach (JObject country in Hlp.Locales.GetCountryList())
+        {
+            countries.Add(new DDOptionIdent(Hlp.i18n((string)country["title"]), (int)country["id"]));
+        }
+        countries.Sort((a, b) => string.Compare(a.text, b.text, StringComparison.CurrentCulture));
+        countries.Insert(0, new DDOptionIdent(Hlp.i18n(Constants.R_ALL), 0));
+        Fill(dropdownCountry, countries);
+        Fill(dropdownStatus, new List<Dropdown.OptionData> { new DDOptionIdent(Hlp.i18n(Constants.R_ALL_TIME), 0),
+            new DDOptionIdent(Hlp.i18n(Constants.R_WEEK), 1), new DDOptionIdent(Hlp.i18n(Constants.R_MONTH), 2),
+            new DDOptionIdent(Hlp.i18n(Constants.R_YEAR_ONE), 3) });
+        base.Init();
+    }
+
+    protected static void Fill(Dropdown dropdown, List<Dropdown.OptionData> options)
+    {
+        int id = dropdown.options.Count > 0 ? Hlp.SelectId(dropdown) : 0;
+        dropdown.options = options;
+        dropdown.value = Hlp.SelectIndex(options, id);
+        dropdown.RefreshShownValue();
+    }
 
     protected override void RequestExecution()
     {

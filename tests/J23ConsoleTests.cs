@@ -15,10 +15,16 @@ namespace Tests
             Start(debug: true);
             DeveloperBar bar = Inspector.Find<DeveloperBar>();
             Assert.True(bar.gameObject.activeInHierarchy);
-            Player("vera", "secret-pw");
+            using (Peer p = new Peer())
+            {
+                p.Ask("user.register", new { username = "vera", password = "secret-pw", email = "" });
+            }
             UnityEngine.UI.Text log = Hlp.Scene.textDevMsg;
-            Until(() => log.text.Contains("user.login"));
+            Login("vera", "secret-pw");
+            Assert.Contains("\"user.login\"", log.text);
+            Assert.Contains("***", log.text);
             Assert.DoesNotContain("secret-pw", log.text);
+            Until(() => Hlp.Session.GetBets() != null);
 
             bar.inputField.text = "test.gold";
             bar.SendButtonClick();

@@ -36,6 +36,9 @@ namespace SeldaLor
         /// </summary>
         public void InitGame(JObject args, ChessBoardState state)
         {
+            // A game started while a live one is shown replaces it without OnHide: stop watching here.
+            if (this.state == ChessBoardState.LiveStream && gameObject.activeInHierarchy)
+                Hlp.Request.DoGetSpectatorUnsubscribe();
             this.state = state;
             gameId = UIChessManager.ReadInt(args, Constants.RKIdGame);
             users = args == null ? null : args[Constants.RKUsers] as JArray;
@@ -188,6 +191,7 @@ namespace SeldaLor
             if (state == ChessBoardState.OnlineGame)
             {
                 Hlp.VFX.PlayFinishSound(status, winner);
+                Hlp.Request.Listen("chess.diagram.response", this);
                 Hlp.Request.DoGetFinishInfo(this, gameId);
             }
         }
@@ -231,14 +235,19 @@ namespace SeldaLor
                     Hlp.Scene.OpenWindow(Constants.IWFinish);
                     ((FinishWindowController)Hlp.GetController(Constants.IWFinish)).Populate(args);
                     break;
+                case "chess.diagram.response":
+                    FinishWindowController finish = (FinishWindowController)Hlp.GetController(Constants.IWFinish);
+                    if (finish.GetGameId() == gameId)
+                        finish.analyzeView.OnReadyDiagram(args.Property(Constants.RKMarks));
+                    break;
                 case "chess.draw.response":
                     Answer(action, args, Constants.R_REQUEST_DRAW, Constants.R_REQUEST_DRAW_CLI, Constants.R_REQUEST_DRAW_QUERY_CLI, Hlp.Request.DoDrawRequest);
                     break;
                 case "chess.abort.response":
-                    if (Hlp.Chess.IsGame() && UIChessManager.ReadInt(args, Constants.RKStatus) == Constants.ACRequestAgree)
+                    if (state != ChessBoardState.ReplayView && UIChessManager.ReadInt(args, Constants.RKStatus) == Constants.ACRequestAgree)
                     {
                         Hlp.Chess.Load(args);
-                        UpdateBars(null);
+                        UpdateBars(args[Constants.RKUsers] as JArray);
                     }
                     Answer(action, args, Constants.R_REQUEST_ABORT, Constants.R_REQUEST_ABORT_CLI, Constants.R_REQUEST_ABORT_QUERY_CLI, Hlp.Request.DoAbortRequest);
                     break;
@@ -256,7 +265,8 @@ namespace SeldaLor
         /// </summary>
         protected void Answer(string action, JObject args, string title, string titleCli, string queryCli, Action<int> send)
         {
-            if (!Hlp.Chess.IsGame() || Hlp.Chess.IsEndGame())
+            // A refused answer (result 6: the offer was dropped by a move) carries no status.
+            if (!Hlp.Chess.IsGame() || Hlp.Chess.IsEndGame() || UIChessManager.ReadInt(args, Constants.RKResult) != 0)
                 return;
             int status = UIChessManager.ReadInt(args, Constants.RKStatus);
             if (status == Constants.ACRequestSend)

@@ -11,7 +11,8 @@ namespace SeldaLor
     /// Shop products and the platform store. The product list is asked of the server once; when it
     /// arrives the store is set up with the external products (is_external 1: product_id at
     /// price_sum) and the callers waiting in InitIAP run. A paid store purchase is then bought on
-    /// the server like any product (shop.purchase), and its answer reaches CallbackManager.
+    /// the server like any product (shop.purchase, with the store's receipt), and its answer reaches
+    /// CallbackManager.
     /// </summary>
     public class IAPManager : MonoBehaviour, IEventListener
     {
@@ -121,22 +122,23 @@ namespace SeldaLor
                 return;
             }
             StoreStandIn.Purchase(productId,
-                paid => Hlp.Callback.Run(() => Paid(productId)),
+                paid => Hlp.Callback.Run(() => Paid(paid)),
                 (product, reason) => Hlp.Callback.Run(() => Failed(productId, reason)));
         }
 
-        // The server adds the goods of the product with this store id.
-        protected void Paid(string productId)
+        // The server adds the goods of the product with this store id, shown the store's receipt.
+        protected void Paid(Product paid)
         {
             foreach (JToken product in GetFetchedProducts())
             {
-                if (product.Value<string>(Constants.RKProductId) == productId)
+                if (product.Value<string>(Constants.RKProductId) == paid.definition.id)
                 {
-                    Hlp.Request.DoShopPurchase(Hlp.Callback, (int)product[Constants.RKId]);
+                    Hlp.Request.Listen("shop.purchase.response", Hlp.Callback);
+                    Hlp.BioApp.GetNetwork().Send(new JObject { ["command"] = "shop.purchase", ["id"] = (int)product[Constants.RKId], ["receipt"] = paid.receipt });
                     return;
                 }
             }
-            Debuger.LogError("Paid for an unknown product " + productId);
+            Debuger.LogError("Paid for an unknown product " + paid.definition.id);
         }
 
         protected void Failed(string productId, string reason)

@@ -92,7 +92,11 @@ namespace Server
                 }
             }
             o.MinTime = Math.Min(NCMaxTime, Math.Max(NCMinTime, o.MinTime == 0 ? 10 : o.MinTime));
-            if (result == 0 && (u.Game != null || Busy(u)))
+            if (result == 0 && !Bets.Any(b => b[0] == o.Bet && (b[0] <= 500 || u.Vip)))
+            {
+                result = ECNoData; // a bet off the list, or one the list shows "denied"
+            }
+            else if (result == 0 && (u.Game != null || Busy(u)))
             {
                 result = ECUserBusy;
             }

@@ -1,6 +1,7 @@
 // Stand-in for the game server: shop products (Data/products.json), purchases against the balance,
 // VIP subscription, and payout orders with their history.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using static SeldaLor.Constants;
@@ -11,6 +12,7 @@ namespace Server
     {
         protected readonly JArray products;
         protected int cashSeq;
+        protected readonly HashSet<string> transactions = new HashSet<string>();
 
         protected void RegisterShop()
         {
@@ -47,15 +49,16 @@ namespace Server
 
         /// <summary>
         /// An in-game product is paid from the balance of its price_type (1 gold, 2 emeralds; result
-        /// 42 when short); an external one was paid in the store (IAPManager sends it after the
-        /// store's answer). Price and gold or emeralds arrive as user.transfer.response pushes before
-        /// the reply, whose totals then match; a subscription is told by the reply alone.
+        /// 42 when short); an external one only with the store's receipt for it, once per transaction
+        /// (IAPManager sends it after the store's paid answer). Price and gold or emeralds arrive as
+        /// user.transfer.response pushes before the reply, whose totals then match; a subscription is
+        /// told by the reply alone.
         /// </summary>
         protected void Purchase(Conn c, JObject r)
         {
             User u = c.User;
             JObject p = products.OfType<JObject>().FirstOrDefault(x => (int)x["id"] == I(r, "id"));
-            if (p == null)
+            if (p == null || (int)p["is_external"] == 1 && !Receipted(r, (string)p["product_id"]))
             {
                 Reply(c, r, new { result = ECNoData, id = I(r, "id") });
                 return;
@@ -77,6 +80,22 @@ namespace Server
                 Transfer(u, type, count);
             }
             Reply(c, r, new { result = 0, id = I(r, "id"), product_type = type, product_count = count, gold_count = u.Gold, diamond_count = u.Diamonds, vip = u.Vip });
+        }
+
+        /// <summary>The request's receipt is the store's for this product, and its transaction is not credited yet.</summary>
+        protected bool Receipted(JObject r, string productId)
+        {
+            JObject receipt;
+            try
+            {
+                receipt = JObject.Parse(S(r, "receipt"));
+            }
+            catch (Newtonsoft.Json.JsonException)
+            {
+                return false;
+            }
+            string transaction = (string)receipt["TransactionID"];
+            return (string)receipt["ProductId"] == productId && !string.IsNullOrEmpty(transaction) && transactions.Add(transaction);
         }
     }
 }

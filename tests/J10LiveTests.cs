@@ -1,0 +1,101 @@
+using SeldaLor;
+using Xunit;
+using static SeldaLor.Constants;
+using static Tests.Game;
+
+namespace Tests
+{
+    /// <summary>J10: the live games list, watch one with its moves and spectators, leave, watch again, the finish.</summary>
+    public class J10LiveTests
+    {
+        [Fact]
+        public void WatchLeaveAndSeeTheFinish()
+        {
+            Start();
+            int amyId, bobId;
+            using (Peer amy = PeerGames.Login("amy", out amyId), bob = PeerGames.Login("bob", out bobId))
+            {
+                PeerGames.Start(amy, amyId, bob);
+                GeneralWindowController general = Player("cleo");
+                ContentGamePlay play = PeerGames.Gameplay();
+                Assert.Equal("amy (1200) — bob (1200)", Watch(general));
+                WaitWatchers(amy, 1);
+                Until(() => play.spectatorsView.textCounter.text == Hlp.i18n("id.str.total.viewers", "1"));
+                Assert.False(Hlp.Chess.IsGame() || Hlp.Chess.IsReplay());
+                Window<ProfileBoxWindowController>(IWProfileBox).profileView.Init(amyId);
+                Assert.False(Window<ProfileBoxWindowController>(IWProfileBox).profileView.btnFight.interactable);
+
+                play.spectatorsView.Open();
+                Until(() => !play.spectatorsView.IsClosed());
+                Assert.Equal("cleo", play.spectatorsView.GetComponentInChildren<ProSpectatorModel>().username.text);
+                play.spectatorsView.Close();
+                Until(() => !play.spectatorsView.gameObject.activeSelf);
+
+                amy.Send("chess.move", new { move = new[] { 4, 1, 4, 3, 0 } });
+                Until(() => PeerGames.At("e4") == 'P');
+                Assert.True(play.enemyBar.imageTurnMarker.gameObject.activeSelf);
+                amy.Send("chess.abort", new { status = ACRequestSend });
+                bob.Wait("chess.abort.response");
+                bob.Send("chess.abort", new { status = ACRequestAgree });
+                Until(() => PeerGames.At("e2") == 'P' && PeerGames.At("e4") == '.');
+                amy.Send("chess.move", new { move = new[] { 3, 1, 3, 3, 0 } });
+                Until(() => PeerGames.At("d4") == 'P');
+
+                general.SetContent(ICGame);
+                WaitWatchers(amy, 0);
+                Watch(general);
+                Until(() => PeerGames.At("d4") == 'P');
+                WaitWatchers(amy, 1);
+                bob.Send("chess.resign", new { });
+                Until(() => play.textStatus.text == Tr(R_WHITE_WON) + ". " + Tr(R_RESIGNED));
+                string clock = play.enemyBar.textTimer.text;
+                Frames(40);
+                Assert.Equal(clock, play.enemyBar.textTimer.text);
+            }
+        }
+
+        [Fact]
+        public void OwnGameStartingEndsWatching()
+        {
+            Start();
+            int eveId, fayId, gusId;
+            using (Peer eve = PeerGames.Login("eve", out eveId), fay = PeerGames.Login("fay", out fayId), gus = PeerGames.Login("gus", out gusId))
+            {
+                PeerGames.Start(eve, eveId, fay);
+                GeneralWindowController general = Player("hal");
+                general.OnClickCreateGame();
+                Until(() => Open(IWNewGame));
+                Window<NewGameWindowController>(IWNewGame).ClickButtonGoBattle();
+                Until(() => general.opponentSerachBar.activeSelf);
+                Watch(general);
+                WaitWatchers(eve, 1);
+
+                gus.Send("chess.join", new { id_order = Hlp.Session.GetId() });
+                Until(() => Open(IWJoin));
+                Window<JoinConfirmWindowController>(IWJoin).ClickAcceptButton();
+                gus.Send("chess.confirm", new { status = CTAccept });
+                Until(() => Hlp.Chess.IsGame());
+                WaitWatchers(eve, 0);
+            }
+        }
+
+        /// <summary>The live games tab (content and list Init, as its button does), then the first row.</summary>
+        static string Watch(GeneralWindowController general)
+        {
+            general.SetContent(ICOnlineGames);
+            general.GetContent(ICOnlineGames).GetComponent<ProOnlineGamesListView>().Init();
+            ProOnlineGameModel row = null;
+            Until(() => (row = general.GetComponentInChildren<ProOnlineGameModel>()) != null);
+            row.OnClickItemButton();
+            Until(() => Hlp.GeneralContentEquals(ICGameplay) && Hlp.Chess.IsValidGame());
+            return row.textFirstLine.text;
+        }
+
+        static void WaitWatchers(Peer player, int count)
+        {
+            while ((int)player.Wait("chess.watchers.response")["users_count"] != count)
+            {
+            }
+        }
+    }
+}
