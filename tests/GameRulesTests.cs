@@ -11,7 +11,7 @@ using static Tests.Rival;
 
 namespace Tests
 {
-    /// <summary>The other player of the game tests: a Peer registered and logged in; and the board helpers.</summary>
+    /// <summary>The other player of the game tests (a Peer logged in) and the board helpers.</summary>
     public class Rival : Peer
     {
         public readonly int Id;
@@ -54,7 +54,7 @@ namespace Tests
             return view == null ? '.' : view.PieceModel.GetFenCharacter();
         }
 
-        /// <summary>The player's 10-gold 5-minute order from the order window, joined by the rival, both confirm: the game shown (the player White).</summary>
+        /// <summary>The player's order from the order window (10 gold), joined by the rival, both confirm: the game shown, the player White.</summary>
         public static ContentGamePlay Begin(GeneralWindowController general, Rival rival)
         {
             general.OnClickCreateGame();
@@ -66,6 +66,7 @@ namespace Tests
             Window<JoinConfirmWindowController>(IWJoin).ClickAcceptButton();
             rival.Send("chess.confirm", new { status = CTAccept });
             Until(() => Hlp.GeneralContentEquals(ICGameplay) && !Open(IWJoin));
+            rival.Wait("chess.start");
             return (ContentGamePlay)general.GetContent(ICGameplay);
         }
     }
@@ -73,27 +74,40 @@ namespace Tests
     /// <summary>Rules the game jobs rest on: lobby merging, the finish message, a watcher's board, answers to offers, drag, promotion.</summary>
     public class GameRulesTests
     {
+        class Seen : Fenrelio.Event.IEventListener
+        {
+            public volatile bool Got;
+
+            public void Receive(string action, JObject args)
+            {
+                Got = true;
+            }
+        }
+
         [Fact]
         public void LobbyMergesOrdersInAPoolOfEight()
         {
             Start();
+            Seen orders = new Seen();
+            Hlp.Request.Listen("chess.orders.response", orders);
             ContentLobby lobby = (ContentLobby)Player("ann").GetContent(ICGame);
-            Frames(30);
+            Until(() => orders.Got);
+            Frames(2);
             System.Func<string> shown = () => string.Join(",", J06LobbyTests.Rows(lobby.orderList).Select(r => r.uiUsername.text).OrderBy(x => x));
             System.Func<string, bool> open = name => J06LobbyTests.Rows(lobby.orderList).First(r => r.uiUsername.text == name).btnPlay.interactable;
             System.Action<string, int[], int> push = (action, ids, status) =>
             {
-                lobby.Receive(action, new JObject { ["data"] = new JArray(ids.Select(id => new JObject { ["id"] = id, ["status"] = status, ["username"] = "u" + id,
+                lobby.Receive(action ?? "chess.listen.response", new JObject { ["data"] = new JArray(ids.Select(id => new JObject { ["id"] = id, ["status"] = status, ["username"] = "u" + id,
                     ["rating"] = "1200", ["min_time"] = 5, ["bet"] = "10", ["bet_type"] = MTGold, ["reputation"] = 100 })) });
                 Frames(30);
             };
-            push("chess.listen.response", new[] { Hlp.Session.GetId(), 101, 102, 103, 104, 105, 106, 107, 108, 109 }, OSNew);
-            push("chess.listen.response", new[] { 110 }, OSBlocked);
+            push(null, new[] { Hlp.Session.GetId(), 101, 102, 103, 104, 105, 106, 107, 108, 109 }, OSNew);
+            push(null, new[] { 110 }, OSBlocked);
             Assert.Equal("u101,u102,u103,u104,u105,u106,u107,u108", shown());
-            push("chess.listen.response", new[] { 109, 101, 102 }, OSBlocked);
-            push("chess.listen.response", new[] { 102 }, OSUnblocked);
+            push(null, new[] { 109, 101, 102 }, OSBlocked);
+            push(null, new[] { 102 }, OSUnblocked);
             Assert.Equal((false, true), (open("u101"), open("u102")));
-            push("chess.listen.response", new[] { 103 }, OSDeleted);
+            push(null, new[] { 103 }, OSDeleted);
             Assert.Equal("u101,u102,u104,u105,u106,u107,u108,u109", shown());
             Assert.False(open("u109"));
             push("chess.orders.response", new[] { 101, 102, 104, 105, 106, 107, 108 }, OSNew);
@@ -125,7 +139,7 @@ namespace Tests
             Rival bob = new Rival("walt"), carl = new Rival("will");
             ContentGamePlay play = (ContentGamePlay)Player("wendy").GetContent(ICGameplay);
             bob.Ask("chess.create", new { bet = 10, bet_type = MTGold, min_time = 5 });
-            carl.Send("chess.join", new { id_order = bob.Id });
+            carl.Ask("chess.join", new { id_order = bob.Id });
             bob.Send("chess.confirm", new { status = CTAccept });
             carl.Send("chess.confirm", new { status = CTAccept });
             int game = (int)bob.Wait("chess.start")["id_game"];
@@ -162,7 +176,7 @@ namespace Tests
             Play(bob, "d7d5");
             confirm.OnClickAgree();
             Frames(30);
-            Assert.False(Open(IWConfirmAction)); // the answer to an offer a move dropped is refused, not a new offer
+            Assert.False(Open(IWConfirmAction)); // an answer to an offer a move dropped is refused: no new offer
             Play(bob, "e4d5", "c7c6");
             UIChessPiece pawn = play.boardView.figuresWrapper.GetComponentsInChildren<UIChessPiece>().First(v => v.name == "d5");
             RectTransform wrapper = play.boardView.figuresWrapper.GetComponent<RectTransform>();

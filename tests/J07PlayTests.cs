@@ -1,3 +1,4 @@
+using System.Linq;
 using SeldaLor;
 using UnityEngine;
 using Xunit;
@@ -35,8 +36,8 @@ namespace Tests
             int sounds = AudioSource.PlayedClips.Count;
             Play(bob, "e4d5");
             Frames(1);
-            Assert.Equal((31, 'P', 1, 0, sounds + 1), (play.boardView.figuresWrapper.GetComponentsInChildren<VelveLia.UIChessPiece>().Length, Shown(play, "d5"),
-                captured(play.blackDeadPool), captured(play.whiteDeadPool), AudioSource.PlayedClips.Count));
+            Assert.Equal((31, 'P', 1, 0, true), (play.boardView.figuresWrapper.GetComponentsInChildren<VelveLia.UIChessPiece>().Length, Shown(play, "d5"),
+                captured(play.blackDeadPool), captured(play.whiteDeadPool), AudioSource.PlayedClips.Skip(sounds).Intersect(Hlp.VFX.soundDie).Any()));
 
             play.OnClickDraw();
             confirm.OnClickAgree();

@@ -20,7 +20,8 @@ namespace Tests
                 ContentGamePlay play = PeerGames.Gameplay();
                 Assert.Equal("amy (1200) — bob (1200)", Watch(general));
                 WaitWatchers(amy, 1);
-                Until(() => play.spectatorsView.textCounter.text == Hlp.i18n("id.str.total.viewers", "1"));
+                Until(() => play.spectatorsView.IsClosed() && play.spectatorsView.list.transform.childCount == 1);
+                Assert.Equal(Hlp.i18n("id.str.total.viewers", "1"), play.spectatorsView.textCounter.text);
                 Assert.False(Hlp.Chess.IsGame() || Hlp.Chess.IsReplay());
                 Window<ProfileBoxWindowController>(IWProfileBox).profileView.Init(amyId);
                 Assert.False(Window<ProfileBoxWindowController>(IWProfileBox).profileView.btnFight.interactable);

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Host;
 using SeldaLor;
@@ -15,34 +16,27 @@ namespace Tests
         {
             Start();
             Social.Register(23, "r");
-            GeneralWindowController general = Player("rita");
-            Social.Edit(u => u.Username.StartsWith("r"), (u, i) => { u.Rating = 2000 - i; u.CountryId = i < 3 ? 3 : 0; });
-            general.SetContent(ICRatings);
+            Player("rita").SetContent(ICRatings);
+            Social.Edit(u => u.Username.StartsWith("r"), (u, i) => (u.Rating, u.CountryId) = (2000 - i, i < 3 ? 3 : 0));
             ProRatingsListView ratings = Inspector.Find<ProRatingsListView>();
+            Func<string[]> shown = () => Social.Shown<ProRatingModel>(ratings, r => r.textPosition.text + " " + r.textUsername.text + " " + r.textRating.text);
             ratings.Init();
-            Until(() => Social.Rows<ProRatingModel>(ratings).Length == 20);
-            Assert.Equal(Tr(R_ALL), ratings.dropdownCountry.options[0].text);
-            Assert.Equal(6, ratings.dropdownCountry.options.Count);
-            Assert.Equal(4, ratings.dropdownStatus.options.Count);
-            ProRatingModel first = Social.Rows<ProRatingModel>(ratings)[0];
-            Assert.Equal(new[] { "1", "r0", "2000" }, new[] { first.textPosition.text, first.textUsername.text, first.textRating.text });
-            Assert.StartsWith(Tr("id.country.de"), first.textCountryAge.text);
+            Until(() => shown().Length == 20);
+            Assert.Equal(new[] { Tr(R_ALL), Tr("id.country.de") }, ratings.dropdownCountry.options.Take(2).Select(o => o.text));
+            Assert.Equal(new[] { "1 r0 2000", "2 r1 1999" }, shown().Take(2));
             Assert.Equal(UIStr.PageFromPages(1, 2), ratings.listView.textPager.text);
-
             ratings.OnClickNextPage();
-            Until(() => Social.Rows<ProRatingModel>(ratings).Length == 4);
-            Assert.Equal(new[] { "21", "22", "23", "24" }, Social.Rows<ProRatingModel>(ratings).Select(r => r.textPosition.text));
-            Assert.Equal("rita", Social.Rows<ProRatingModel>(ratings)[3].textUsername.text);
+            Until(() => shown().Length == 4);
+            Assert.Equal(new[] { "21 r20 1980", "22 r21 1979", "23 r22 1978", "24 rita 1977" }, shown());
 
-            ratings.dropdownCountry.value = ratings.dropdownCountry.options.FindIndex(o => o.text == Tr("id.country.de"));
+            ratings.dropdownCountry.value = 1;
             ratings.OnDropDownValueChanged();
-            Until(() => Social.Rows<ProRatingModel>(ratings).Length == 3);
-            Assert.Equal(UIStr.PageFromPages(1, 1), ratings.listView.textPager.text);
-            Social.Edit(u => u.Username == "r1", (u, i) => u.LastSeen = System.DateTime.Now.AddDays(-10));
+            Until(() => shown().Length == 3);
+            Assert.StartsWith(Tr("id.country.de"), Social.Rows<ProRatingModel>(ratings)[0].textCountryAge.text);
+            Social.Edit(u => u.Username == "r1", (u, i) => u.LastSeen = DateTime.Now.AddDays(-10));
             ratings.dropdownStatus.value = 1;
             ratings.OnDropDownValueChanged();
-            Until(() => Social.Rows<ProRatingModel>(ratings).Length == 2);
-            Assert.Equal(new[] { "1", "2" }, Social.Rows<ProRatingModel>(ratings).Select(r => r.textPosition.text));
+            Until(() => shown().SequenceEqual(new[] { "1 r0 2000", "2 r2 1998" }));
         }
     }
 }

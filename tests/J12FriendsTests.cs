@@ -10,6 +10,11 @@ namespace Tests
     /// <summary>J12: all players, friends in their three places, a friend added from a row and removed from a profile.</summary>
     public class J12FriendsTests
     {
+        static string[] Names(ProListViewComponent list)
+        {
+            return Social.Shown<ProUserItemModel>(list, r => r.textUsername.text);
+        }
+
         [Fact]
         public void AddFromRowRemoveFromProfile()
         {
@@ -18,26 +23,22 @@ namespace Tests
             GeneralWindowController general = Player("fred");
             general.SetContent(ICAllPlayers);
             ProAllPlayersListView all = Inspector.Find<ProAllPlayersListView>();
-            Until(() => Social.Rows<ProUserItemModel>(all).Length == 3);
+            Until(() => Names(all).Length == 3);
             ProUserItemModel f1 = Social.Rows<ProUserItemModel>(all).First(r => r.textUsername.text == "f1");
             f1.OnClickAppendButton();
             Assert.True(Flashed(Tr("id.str.friend.added")));
             Assert.Equal(45f, f1.imageAppendBtn.transform.localRotation.eulerAngles.z, 1);
 
             general.SetContent(ICFriends);
-            ProFriendsListView content = general.GetContent(ICFriends).GetComponent<ContentFriends>().friendsListView;
-            Until(() => Social.Rows<ProUserItemModel>(content).Length == 1);
-            Assert.Equal("f1", Social.Rows<ProUserItemModel>(content)[0].textUsername.text);
-
+            Until(() => Names(general.GetContent(ICFriends).GetComponent<ContentFriends>().friendsListView).SequenceEqual(new[] { "f1" }));
             Hlp.Scene.OpenWindow(IWPrivateMessages);
-            PrivateMessagesWindowController pm = Window<PrivateMessagesWindowController>(IWPrivateMessages);
-            pm.OnClickTabButton(1);
-            Until(() => Social.Rows<ProUserItemModel>(pm.tabLists[1]).Length == 1);
+            Window<PrivateMessagesWindowController>(IWPrivateMessages).OnClickTabButton(1);
+            Until(() => Names(Window<PrivateMessagesWindowController>(IWPrivateMessages).tabLists[1]).SequenceEqual(new[] { "f1" }));
             CloseTop();
 
             Hlp.Scene.OpenWindow(IWFriends);
             ProFriendsListView popup = Window<FriendsWindowController>(IWFriends).friendsListView;
-            Until(() => Social.Rows<ProUserItemModel>(popup).Length == 1);
+            Until(() => Names(popup).SequenceEqual(new[] { "f1" }));
             Social.Rows<ProUserItemModel>(popup)[0].OnClickItemButton();
             ProProfileView profile = Window<ProfileBoxWindowController>(IWProfileBox).profileView;
             Until(() => profile.playerCard.textUsername.text == "f1");
@@ -46,7 +47,7 @@ namespace Tests
             Assert.Equal("+", profile.textAppendSign.text);
             profile.OnClickBackButton();
             Window<FriendsWindowController>(IWFriends).Init();
-            Until(() => Social.Shown<ProUserItemModel>(popup, r => r.textUsername.text).SequenceEqual(new[] { "[" + Tr(R_LIST_EMPTY) + "]" }));
+            Until(() => Names(popup).SequenceEqual(new[] { "[" + Tr(R_LIST_EMPTY) + "]" }));
         }
     }
 }

@@ -50,7 +50,7 @@ namespace Tests
                 chat.messagesListView.OnClickNextPage();
                 Until(() => Chat(0) == yesterday + "|m1|m2");
                 Frames(3);
-                Assert.All(chat.messagesListView.GetComponentsInChildren<ProMessageModel>(), m => Assert.True(m.layoutItem.preferredHeight > 0));
+                Assert.DoesNotContain(chat.messagesListView.GetComponentsInChildren<ProMessageModel>(), m => m.layoutItem.preferredHeight == 0);
 
                 chat.inputMessage.text = "hello";
                 chat.OnClickSend();

@@ -1,4 +1,4 @@
-using Host;
+using System.Collections.Generic;
 using SeldaLor;
 using Xunit;
 using static SeldaLor.Constants;
@@ -22,15 +22,15 @@ namespace Tests
                 Social.Edit(u => u.Username == "c2", (u, i) =>
                 {
                     (u.Rating, u.Wins, u.Loses, u.Draws) = (1900, 7, 3, 2);
-                    Social.Field<System.Collections.Generic.List<Server.Game>>("games").Add(new Server.Game { Id = 1, White = u, Black = u, Finished = true });
+                    Social.Field<List<Server.Game>>("games").Add(new Server.Game { Id = 1, White = u, Black = u, Finished = true });
                 });
                 general.SetContent(ICCommunity);
                 ContentCommunity community = general.GetContent(ICCommunity).GetComponent<ContentCommunity>();
                 Until(() => community.bestPlayerView.textUsername.text == "c2");
                 Assert.Equal(("1900", Tr("id.str.rank.expert")), (community.bestPlayerView.textRating.text, community.bestPlayerView.textRank.text));
                 GamesStatisticView best = community.bestPlayerView.gameStatisticView, server = community.serverStatsView;
-                Assert.Equal(new[] { "7", "3", "2" }, new[] { best.textFirst.text, best.textSecond.text, best.textThird.text });
-                Assert.Equal(new[] { "2", "1", "2" }, new[] { server.textFirst.text, server.textSecond.text, server.textThird.text });
+                Assert.Equal("7 3 2", best.textFirst.text + " " + best.textSecond.text + " " + best.textThird.text);
+                Assert.Equal("2 1 2", server.textFirst.text + " " + server.textSecond.text + " " + server.textThird.text);
             }
         }
     }

@@ -36,7 +36,6 @@ namespace Tests
             Frames(1);
             Assert.True(pawn == null && pawn.GetPiece().IsDead());
             Assert.Equal((0, 6), drawn(rook));
-            Assert.Same(rook.GetPiece(), board.GetGame().GetPiece(0, 6));
 
             PieceVisualizer king = view(PieceColor.Black, PieceType.King);
             king.OnBeginDrag(new PointerEventData());

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Host;
 using Newtonsoft.Json.Linq;
 using SeldaLor;
@@ -47,7 +46,7 @@ namespace Tests
 
         public static T Field<T>(string name)
         {
-            return (T)typeof(Server.GameServer).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Backend);
+            return (T)typeof(Server.GameServer).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Backend);
         }
 
         public static T[] Rows<T>(Component list) where T : Component
@@ -84,9 +83,7 @@ namespace Tests
             object row = new { id = 1, username = "x", country_str = "", age = 0, rating = 1500.7 };
             ratings.Receive("chess.rating.response", Page(IRRatingAll, row));
             ratings.Receive("chess.rating.response", Page(IRRatingMain, row, row));
-            Until(() => Rows<ProRatingModel>(ratings).Length > 0);
-            Assert.Equal(new[] { "11", "12" }, Rows<ProRatingModel>(ratings).Select(r => r.textPosition.text));
-            Assert.Equal("1500", Rows<ProRatingModel>(ratings)[0].textRating.text);
+            Until(() => Rows<ProRatingModel>(ratings).Select(r => r.textPosition.text + " " + r.textRating.text).SequenceEqual(new[] { "11 1500", "12 1500" }));
         }
 
         [Fact]
