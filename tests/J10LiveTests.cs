@@ -52,6 +52,11 @@ namespace Tests
                 string clock = play.enemyBar.textTimer.text;
                 Frames(40);
                 Assert.Equal(clock, play.enemyBar.textTimer.text);
+
+                play.textStatus.text = "";
+                Hlp.Request.DoGetSpectatorView(Hlp.Callback, Hlp.Chess.GetGameId());
+                Until(() => play.textStatus.text == Tr(R_WHITE_WON) + ". " + Tr(R_RESIGNED));
+                Assert.True(Hlp.Chess.IsEndGame());
             }
         }
 

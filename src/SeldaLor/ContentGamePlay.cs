@@ -50,8 +50,14 @@ namespace SeldaLor
             InitBar(playerBar, side, total);
             InitBar(enemyBar, side == Player.White ? Player.Black : Player.White, total);
             unreadPMCounter.Clear();
-            textStatus.text = state == ChessBoardState.ReplayView && args[Constants.RKWinner] != null ?
+            // A replay, or a live game that ended before it was opened, shows its result; the latter stops.
+            bool finished = state != ChessBoardState.OnlineGame && args[Constants.RKWinner] != null;
+            textStatus.text = finished ?
                 ResultText(UIChessManager.ReadInt(args, Constants.RKWinner), UIChessManager.ReadInt(args, Constants.RKStatus)) : "";
+            if (finished && state == ChessBoardState.LiveStream)
+            {
+                Hlp.Chess.StopGame();
+            }
 
             Hlp.Request.ListenDrawRequest(this);
             Hlp.Request.ListenAbortRequest(this);
