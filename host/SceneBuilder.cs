@@ -132,6 +132,9 @@ namespace Host
             ["ProBoardView.arrowMove"] = (false, new[] { typeof(Image) }),
         };
 
+        /// <summary>GameObject fields that are another field's object, as the scene wires them.</summary>
+        static readonly Dictionary<string, string> Same = new Dictionary<string, string> { ["FinishWindowController.gameObjectRate"] = "gradeView" };
+
         /// <summary>Grid objects with their cells (an Image and a Button, a Text inside), as the scene lays them out.</summary>
         static readonly Dictionary<string, int> Cells = new Dictionary<string, int> { ["ProCalendarView.gameObjectDays"] = 49 };
 
@@ -407,6 +410,11 @@ namespace Host
         GameObject MakeObject(Component owner, FieldInfo f, string path, int depth, List<Type> chain)
         {
             string at = path.Substring(0, path.LastIndexOf('.'));
+            string same = (string)Lookup(Same, owner, at, f);
+            if (same != null)
+            {
+                return ((Component)owner.GetType().GetField(same).GetValue(owner)).gameObject;
+            }
             object spec = Lookup(Objects, owner, at, f);
             var (prefab, parts) = spec == null ? (IsPrefab(f.Name), new Type[0]) : ((bool, Type[]))spec;
             GameObject go = prefab ? Engine.CreatePrefab(f.Name) : Child(Parent(owner, f, at), f.Name);
