@@ -194,7 +194,6 @@ namespace Host
 
         /// <summary>The scene's root objects: the managers and the developer console.</summary>
         public readonly List<GameObject> Roots = new List<GameObject>();
-        public readonly List<GameObject> WindowPrefabs = new List<GameObject>();
         readonly Dictionary<string, object> values = new Dictionary<string, object>(Values);
 
         /// <summary>Builds the scene (call UnityEngine.Engine.Reset() first when one was built before).</summary>
@@ -202,11 +201,7 @@ namespace Host
         {
             SceneBuilder s = new SceneBuilder();
             Current = s;
-            foreach (var w in Windows)
-            {
-                s.WindowPrefabs.Add(s.BuildWindow(w.id, w.entity, w.controller, w.dialog));
-            }
-            s.values["WindowsManager.prefabWindows"] = s.WindowPrefabs.ToArray();
+            s.values["WindowsManager.prefabWindows"] = Windows.Select(w => s.BuildWindow(w.id, w.entity, w.controller, w.dialog)).ToArray();
             s.values["SceneManager.EnabledDebugMode"] = debugMode;
             GameObject console = s.BuildConsole();
             foreach (Type t in Managers)

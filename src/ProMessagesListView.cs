@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -87,9 +86,9 @@ public class ProMessagesListView : ProListViewComponent
     public void TimeProccess(GameObject item, string created)
     {
         DateTime time;
-        if (DateTime.TryParse(created, CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
+        if (UIStr.TryDate(created, out time))
         {
-            PlaceDayBadge(item, Hlp.GetZoned(time).Date);
+            PlaceDayBadge(item, time.Date);
         }
     }
 
@@ -130,7 +129,7 @@ public class ProMessagesListView : ProListViewComponent
     protected void PlaceDayBadge(GameObject item, DateTime day)
     {
         Transform parent = item.transform.parent;
-        int index = IndexOf(item.transform);
+        int index = item.transform.GetSiblingIndex();
         GameObject badge;
 
         if (!dayBadges.TryGetValue(day, out badge) || badge == null)
@@ -139,44 +138,15 @@ public class ProMessagesListView : ProListViewComponent
             Text text = badge.GetComponentInChildren<Text>();
             if (text != null)
             {
-                text.text = DayTitle(day);
+                text.text = UIStr.DayLabel(day);
             }
             dayBadges[day] = badge;
         }
-        else if (IndexOf(badge.transform) < index)
+        else if (badge.transform.GetSiblingIndex() < index)
         {
             return;
         }
 
         badge.transform.SetSiblingIndex(index);
-    }
-
-    protected static int IndexOf(Transform child)
-    {
-        for (int i = 0; i < child.parent.childCount; i++)
-        {
-            if (child.parent.GetChild(i) == child)
-            {
-                return i;
-            }
-        }
-
-        return -1;
-    }
-
-    protected static string DayTitle(DateTime day)
-    {
-        DateTime today = DateTime.Today;
-        if (day == today)
-        {
-            return Hlp.i18n(Constants.R_TODAY);
-        }
-        if (day == today.AddDays(-1))
-        {
-            return Hlp.i18n(Constants.R_YESTERDAY);
-        }
-
-        string title = day.Day + " " + Hlp.i18n(Constants.cultureMonths[day.Month - 1]);
-        return day.Year == today.Year ? title : title + " " + day.Year;
     }
 }

@@ -74,24 +74,14 @@ namespace Tests
     /// <summary>Rules the game jobs rest on: lobby merging, the finish message, a watcher's board, answers to offers, drag, promotion.</summary>
     public class GameRulesTests
     {
-        class Seen : Fenrelio.Event.IEventListener
-        {
-            public volatile bool Got;
-
-            public void Receive(string action, JObject args)
-            {
-                Got = true;
-            }
-        }
-
         [Fact]
         public void LobbyMergesOrdersInAPoolOfEight()
         {
             Start();
-            Seen orders = new Seen();
+            Counter orders = new Counter();
             Hlp.Request.Listen("chess.orders.response", orders);
             ContentLobby lobby = (ContentLobby)Player("ann").GetContent(ICGame);
-            Until(() => orders.Got);
+            Until(() => orders.Count > 0);
             Frames(2);
             System.Func<string> shown = () => string.Join(",", J06LobbyTests.Rows(lobby.orderList).Select(r => r.uiUsername.text).OrderBy(x => x));
             System.Func<string, bool> open = name => J06LobbyTests.Rows(lobby.orderList).First(r => r.uiUsername.text == name).btnPlay.interactable;
@@ -138,12 +128,7 @@ namespace Tests
             Start();
             Rival bob = new Rival("walt"), carl = new Rival("will");
             ContentGamePlay play = (ContentGamePlay)Player("wendy").GetContent(ICGameplay);
-            bob.Ask("chess.create", new { bet = 10, bet_type = MTGold, min_time = 5 });
-            carl.Ask("chess.join", new { id_order = bob.Id });
-            bob.Send("chess.confirm", new { status = CTAccept });
-            carl.Send("chess.confirm", new { status = CTAccept });
-            int game = (int)bob.Wait("chess.start")["id_game"];
-            bob.Move("e2", "e4");
+            int game = PeerGames.Start(bob, carl, "e2e4");
             Hlp.Request.DoGetSpectatorView(Hlp.Callback, game);
             Until(() => Hlp.GeneralContentEquals(ICGameplay) && Hlp.Chess.GetMovesCount() == 1);
             carl.Move("e7", "e5");

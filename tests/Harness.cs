@@ -189,6 +189,17 @@ namespace Tests
         }
     }
 
+    /// <summary>Counts the messages it is given (listen with Hlp.Request.Listen).</summary>
+    public class Counter : Fenrelio.Event.IEventListener
+    {
+        public volatile int Count;
+
+        public void Receive(string action, JObject args)
+        {
+            Count++;
+        }
+    }
+
     /// <summary>A second player: a few lines speaking the protocol (4-byte little-endian length, then JSON).</summary>
     public class Peer : IDisposable
     {

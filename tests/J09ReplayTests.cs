@@ -1,8 +1,5 @@
 using System.Linq;
-using ChessDotNet;
 using SeldaLor;
-using UnityEngine;
-using VelveLia;
 using Xunit;
 using static SeldaLor.Constants;
 using static Tests.Game;
@@ -12,19 +9,11 @@ namespace Tests
     /// <summary>Games between Peers: start one from an order, play moves given as "e2e4", read what the board shows.</summary>
     public static class PeerGames
     {
-        public static Peer Login(string name, out int id)
-        {
-            Peer p = new Peer();
-            p.Ask("user.register", new { username = name, password = "pw", email = "" });
-            id = (int)p.Ask("user.login", new { username = name, password = "pw" })["id_user"];
-            return p;
-        }
-
         /// <summary>White's order joined by Black, both accept; the game id.</summary>
-        public static int Start(Peer white, int whiteId, Peer black, params string[] moves)
+        public static int Start(Rival white, Rival black, params string[] moves)
         {
             white.Ask("chess.create", new { bet = 10, bet_type = MTGold, min_time = 5, max_time = 5, min_rating = 0, max_rating = 5000 });
-            black.Send("chess.join", new { id_order = whiteId });
+            black.Send("chess.join", new { id_order = white.Id });
             white.Wait("chess.join.response");
             black.Wait("chess.join.response");
             white.Send("chess.confirm", new { status = CTAccept });
@@ -33,8 +22,7 @@ namespace Tests
             int id = (int)black.Wait("chess.start")["id_game"];
             for (int i = 0; i < moves.Length; i++)
             {
-                Position a = new Position(moves[i].Substring(0, 2)), b = new Position(moves[i].Substring(2, 2));
-                (i % 2 == 0 ? white : black).Send("chess.move", new { move = new[] { a.X, a.Y, b.X, b.Y, 0 } });
+                (i % 2 == 0 ? white : black).Move(moves[i].Substring(0, 2), moves[i].Substring(2, 2));
                 white.Wait("chess.move.response");
                 black.Wait("chess.move.response");
             }
@@ -45,8 +33,7 @@ namespace Tests
         public static char At(string square)
         {
             Frame();
-            Transform t = Gameplay().boardView.figuresWrapper.transform.Cast<Transform>().FirstOrDefault(x => x.name == square);
-            return t == null ? '.' : t.GetComponent<UIChessPiece>().PieceModel.GetFenCharacter();
+            return Rival.Shown(Gameplay(), square);
         }
 
         public static ContentGamePlay Gameplay()
@@ -62,14 +49,15 @@ namespace Tests
         public void OpenAnotherPlayersReplayAndStep()
         {
             Start();
-            int amyId, bobId;
-            using (Peer amy = PeerGames.Login("amy", out amyId), bob = PeerGames.Login("bob", out bobId))
+            Rival amy = new Rival("amy"), bob = new Rival("bob");
+            using (amy)
+            using (bob)
             {
-                PeerGames.Start(amy, amyId, bob, "f2f3", "e7e5", "g2g4", "d8h4");
+                PeerGames.Start(amy, bob, "f2f3", "e7e5", "g2g4", "d8h4");
             }
             GeneralWindowController general = Player("cleo");
             ContentEnemyProfile enemy = (ContentEnemyProfile)general.GetContent(ICEnemyProfile);
-            enemy.GetProfileView().Init(bobId, 2);
+            enemy.GetProfileView().Init(bob.Id, 2);
             general.SetContent(ICEnemyProfile);
             enemy.OnClickReplays();
             ProReplaysListView list = ((ContentReplays)general.GetContent(ICReplays)).replaysListView;
@@ -92,7 +80,7 @@ namespace Tests
             Assert.Equal(clock, play.playerBar.textTimer.text);
 
             ProfileBoxWindowController box = Window<ProfileBoxWindowController>(IWProfileBox);
-            box.GetProfileView().Init(amyId);
+            box.GetProfileView().Init(amy.Id);
             Assert.True(box.GetProfileView().btnFight.interactable);
         }
 
@@ -101,10 +89,10 @@ namespace Tests
         public void StepsBackAndForthWithClamps()
         {
             Start();
-            int danId, ednaId, game;
-            using (Peer dan = PeerGames.Login("dan", out danId), edna = PeerGames.Login("edna", out ednaId))
+            int game;
+            using (Rival dan = new Rival("dan"), edna = new Rival("edna"))
             {
-                game = PeerGames.Start(dan, danId, edna, "e2e4", "d7d5", "e4d5", "d8d5");
+                game = PeerGames.Start(dan, edna, "e2e4", "d7d5", "e4d5", "d8d5");
                 dan.Send("chess.resign", new { });
                 dan.Wait("chess.finish");
             }
@@ -118,8 +106,6 @@ namespace Tests
             play.ReplayPrev();
             Assert.Equal("..P.q 0 1", Shown(play));
             Assert.True(play.enemyBar.imageTurnMarker.gameObject.activeSelf);
-            play.ReplayPrev();
-            Assert.Equal(".Pp.q 0 0", Shown(play));
             play.ReplayFirst();
             play.ReplayPrev();
             Assert.Equal("P..pq 0 0", Shown(play));

@@ -12,10 +12,9 @@ namespace Tests
         public void WatchLeaveAndSeeTheFinish()
         {
             Start();
-            int amyId, bobId;
-            using (Peer amy = PeerGames.Login("amy", out amyId), bob = PeerGames.Login("bob", out bobId))
+            using (Rival amy = new Rival("amy"), bob = new Rival("bob"))
             {
-                PeerGames.Start(amy, amyId, bob);
+                PeerGames.Start(amy, bob);
                 GeneralWindowController general = Player("cleo");
                 ContentGamePlay play = PeerGames.Gameplay();
                 Assert.Equal("amy (1200) — bob (1200)", Watch(general));
@@ -23,7 +22,7 @@ namespace Tests
                 Until(() => play.spectatorsView.IsClosed() && play.spectatorsView.list.transform.childCount == 1);
                 Assert.Equal(Hlp.i18n("id.str.total.viewers", "1"), play.spectatorsView.textCounter.text);
                 Assert.False(Hlp.Chess.IsGame() || Hlp.Chess.IsReplay());
-                Window<ProfileBoxWindowController>(IWProfileBox).profileView.Init(amyId);
+                Window<ProfileBoxWindowController>(IWProfileBox).profileView.Init(amy.Id);
                 Assert.False(Window<ProfileBoxWindowController>(IWProfileBox).profileView.btnFight.interactable);
 
                 play.spectatorsView.Open();
@@ -32,14 +31,14 @@ namespace Tests
                 play.spectatorsView.Close();
                 Until(() => !play.spectatorsView.gameObject.activeSelf);
 
-                amy.Send("chess.move", new { move = new[] { 4, 1, 4, 3, 0 } });
+                amy.Move("e2", "e4");
                 Until(() => PeerGames.At("e4") == 'P');
                 Assert.True(play.enemyBar.imageTurnMarker.gameObject.activeSelf);
                 amy.Send("chess.abort", new { status = ACRequestSend });
                 bob.Wait("chess.abort.response");
                 bob.Send("chess.abort", new { status = ACRequestAgree });
                 Until(() => PeerGames.At("e2") == 'P' && PeerGames.At("e4") == '.');
-                amy.Send("chess.move", new { move = new[] { 3, 1, 3, 3, 0 } });
+                amy.Move("d2", "d4");
                 Until(() => PeerGames.At("d4") == 'P');
 
                 general.SetContent(ICGame);
@@ -64,10 +63,9 @@ namespace Tests
         public void OwnGameStartingEndsWatching()
         {
             Start();
-            int eveId, fayId, gusId;
-            using (Peer eve = PeerGames.Login("eve", out eveId), fay = PeerGames.Login("fay", out fayId), gus = PeerGames.Login("gus", out gusId))
+            using (Rival eve = new Rival("eve"), fay = new Rival("fay"), gus = new Rival("gus"))
             {
-                PeerGames.Start(eve, eveId, fay);
+                PeerGames.Start(eve, fay);
                 GeneralWindowController general = Player("hal");
                 general.OnClickCreateGame();
                 Until(() => Open(IWNewGame));

@@ -32,7 +32,7 @@ namespace Tests
             ratings.dropdownCountry.value = 1;
             ratings.OnDropDownValueChanged();
             Until(() => shown().Length == 3);
-            Assert.StartsWith(Tr("id.country.de"), Social.Rows<ProRatingModel>(ratings)[0].textCountryAge.text);
+            Assert.StartsWith(Tr("id.country.de"), ratings.GetComponentsInChildren<ProRatingModel>()[0].textCountryAge.text);
             Social.Edit(u => u.Username == "r1", (u, i) => u.LastSeen = DateTime.Now.AddDays(-10));
             ratings.dropdownStatus.value = 1;
             ratings.OnDropDownValueChanged();

@@ -24,7 +24,7 @@ namespace Tests
             general.SetContent(ICAllPlayers);
             ProAllPlayersListView all = Inspector.Find<ProAllPlayersListView>();
             Until(() => Names(all).Length == 3);
-            ProUserItemModel f1 = Social.Rows<ProUserItemModel>(all).First(r => r.textUsername.text == "f1");
+            ProUserItemModel f1 = all.GetComponentsInChildren<ProUserItemModel>().First(r => r.textUsername.text == "f1");
             f1.OnClickAppendButton();
             Assert.True(Flashed(Tr("id.str.friend.added")));
             Assert.Equal(45f, f1.imageAppendBtn.transform.localRotation.eulerAngles.z, 1);
@@ -39,7 +39,7 @@ namespace Tests
             Hlp.Scene.OpenWindow(IWFriends);
             ProFriendsListView popup = Window<FriendsWindowController>(IWFriends).friendsListView;
             Until(() => Names(popup).SequenceEqual(new[] { "f1" }));
-            Social.Rows<ProUserItemModel>(popup)[0].OnClickItemButton();
+            popup.GetComponentsInChildren<ProUserItemModel>()[0].OnClickItemButton();
             ProProfileView profile = Window<ProfileBoxWindowController>(IWProfileBox).profileView;
             Until(() => profile.playerCard.textUsername.text == "f1");
             Assert.Equal("-", profile.textAppendSign.text);

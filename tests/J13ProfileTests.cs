@@ -20,8 +20,8 @@ namespace Tests
             string born = DateTime.Today.AddYears(-30).ToString("yyyy-MM-dd");
             Social.Edit(u => u.Username == "p0", (u, i) => (u.Wins, u.Loses, u.Draws, u.About, u.CountryId, u.Birthday) = (5, 2, 1, "hi", 4, born));
             general.SetContent(ICAllPlayers);
-            Until(() => Social.Rows<ProUserItemModel>(Inspector.Find<ProAllPlayersListView>()).Length == 2);
-            Social.Rows<ProUserItemModel>(Inspector.Find<ProAllPlayersListView>()).First(r => r.textUsername.text == "p0").OnClickItemInContent(ICAllPlayers);
+            Until(() => Inspector.Find<ProAllPlayersListView>().GetComponentsInChildren<ProUserItemModel>().Length == 2);
+            Inspector.Find<ProAllPlayersListView>().GetComponentsInChildren<ProUserItemModel>().First(r => r.textUsername.text == "p0").OnClickItemInContent(ICAllPlayers);
             ProProfileView profile = general.GetContent(ICEnemyProfile).GetComponent<ContentEnemyProfile>().profileView;
             Until(() => profile.playerCard.textUsername.text == "p0");
             GamesStatisticView stats = profile.playerCard.gameStatisticView;

@@ -37,8 +37,8 @@ namespace Tests
 
                 Hlp.Scene.OpenWindow(IWPrivateMessages);
                 ProListViewComponent dialogues = Window<PrivateMessagesWindowController>(IWPrivateMessages).tabLists[0];
-                Until(() => Social.Rows<ProUserDialogueMessageItemModel>(dialogues).Length == 1);
-                ProUserDialogueMessageItemModel row = Social.Rows<ProUserDialogueMessageItemModel>(dialogues)[0];
+                Until(() => dialogues.GetComponentsInChildren<ProUserDialogueMessageItemModel>().Length == 1);
+                ProUserDialogueMessageItemModel row = dialogues.GetComponentsInChildren<ProUserDialogueMessageItemModel>()[0];
                 Assert.Equal(("max", "<b><color=teal>m24</color></b>"), (row.textUsername.text, row.textCountryAge.text));
                 row.OnClickItemButton();
                 ChatWindowController chat = Window<ChatWindowController>(IWChat);

@@ -19,8 +19,8 @@ namespace Tests
             Hlp.Scene.OpenWindow(IWAchieves);
             Assert.False(general.unreadMissionCounter.gameObject.activeSelf);
             UniversalListView list = Window<AchievesWindowController>(IWAchieves).missionsListView;
-            Until(() => Social.Rows<ProAchieveModel>(list).Length == 3);
-            ProAchieveModel[] rows = Social.Rows<ProAchieveModel>(list);
+            Until(() => list.GetComponentsInChildren<ProAchieveModel>().Length == 3);
+            ProAchieveModel[] rows = list.GetComponentsInChildren<ProAchieveModel>();
             Assert.Equal(new[] { "2/3", "2/2", "0/10" }, rows.Select(r => r.textCounter.text));
             Assert.Equal((Tr("id.str.mission.play"), "100", true), (rows[0].textTitle.text, rows[0].textAwardValue.text, rows[0].boxAwardIcon.activeSelf));
             Assert.Equal(("50 XP", true), (rows[2].textAwardString.text, rows[2].boxAwardString.activeSelf));

@@ -14,22 +14,9 @@ namespace Tests
         {
             Start();
             GeneralWindowController general = Player("paul");
-            int paul = Hlp.Session.GetId();
-            using (Peer quinn = new Peer())
+            using (Rival quinn = new Rival("quinn"))
             {
-                quinn.Ask("user.register", new { username = "quinn", password = "pw", email = "" });
-                quinn.Ask("user.login", new { username = "quinn", password = "pw" });
-
-                general.OnClickCreateGame();
-                Until(() => Open(IWNewGame));
-                Window<NewGameWindowController>(IWNewGame).ClickButtonGoBattle();
-                Until(() => general.opponentSerachBar.activeSelf);
-                quinn.Send("chess.join", new { id_order = paul });
-                Until(() => Open(IWJoin));
-                Window<JoinConfirmWindowController>(IWJoin).ClickAcceptButton();
-                quinn.Send("chess.confirm", new { status = CTAccept });
-                Until(() => Hlp.GeneralContentEquals(ICGameplay));
-
+                Rival.Begin(general, quinn);
                 quinn.Send("chess.resign", new { });
                 Until(() => Hlp.Session.GetGoldCount() == 1109);
                 Until(() => Flashed(Tr(R_DIAGRAM_READY)));

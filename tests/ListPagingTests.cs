@@ -1,6 +1,4 @@
-using Fenrelio.Event;
 using Host;
-using Newtonsoft.Json.Linq;
 using SeldaLor;
 using Xunit;
 using static SeldaLor.Constants;
@@ -11,26 +9,17 @@ namespace Tests
     /// <summary>The paged lists (ProListViewComponent on UniversalListView): pager, next/prev clamped, search, empty badge.</summary>
     public class ListPagingTests
     {
-        class Counter : IEventListener
-        {
-            public int Count;
-
-            public void Receive(string action, JObject args)
-            {
-                Count++;
-            }
-        }
-
         [Fact]
         public void PagerAcrossPagesClampsAndEmptyBadge()
         {
             Start();
-            int amyId, bobId;
-            using (Peer amy = PeerGames.Login("amy", out amyId), bob = PeerGames.Login("bob", out bobId))
+            Rival amy = new Rival("amy"), bob = new Rival("bob");
+            using (amy)
+            using (bob)
             {
                 for (int i = 0; i < 21; i++)
                 {
-                    PeerGames.Start(amy, amyId, bob);
+                    PeerGames.Start(amy, bob);
                     amy.Send("chess.resign", new { });
                     amy.Wait("chess.finish");
                     bob.Wait("chess.finish");
@@ -41,7 +30,7 @@ namespace Tests
             Hlp.Request.Listen("chess.list.request", requests);
             ContentReplays replays = (ContentReplays)general.GetContent(ICReplays);
             ProReplaysListView list = replays.replaysListView;
-            replays.SetParams(bobId);
+            replays.SetParams(bob.Id);
             general.SetContent(ICReplays);
             Until(() => Rows(list) == 20);
             Assert.Contains("textPager: " + UIStr.PageFromPages(1, 2), Inspector.Texts(general.gameObject));

@@ -14,10 +14,8 @@ namespace Tests
         {
             Start();
             GeneralWindowController general = Player("ida");
-            using (Peer p = new Peer())
+            using (Rival p = new Rival("jon"))
             {
-                p.Ask("user.register", new { username = "jon", password = "pw", email = "" });
-                p.Ask("user.login", new { username = "jon", password = "pw" });
                 Assert.Equal(ECNoData, (int)p.Ask("shop.purchase", new { id = 4 })["result"]);
                 Assert.Equal(250, (int)p.Ask("shop.purchase", new { id = 1 })["diamond_count"]);
 

@@ -49,11 +49,6 @@ namespace Tests
             return (T)typeof(Server.GameServer).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Backend);
         }
 
-        public static T[] Rows<T>(Component list) where T : Component
-        {
-            return list.GetComponentsInChildren<T>().Where(r => r.gameObject.activeInHierarchy).ToArray();
-        }
-
         /// <summary>What a list shows top to bottom: its rows' texts, "[text]" for a badge.</summary>
         public static string[] Shown<T>(ProListViewComponent list, Func<T, string> row) where T : ModelConcrete
         {
@@ -77,13 +72,13 @@ namespace Tests
             Player("rob").SetContent(ICRatings);
             ProRatingsListView ratings = Inspector.Find<ProRatingsListView>();
             ratings.Init();
-            Until(() => Rows<ProRatingModel>(ratings).Length > 0);
+            Until(() => ratings.GetComponentsInChildren<ProRatingModel>().Length > 0);
             ratings.RequestPage(2, "");
-            Until(() => Rows<ProRatingModel>(ratings).Length == 0);
+            Until(() => ratings.GetComponentsInChildren<ProRatingModel>().Length == 0);
             object row = new { id = 1, username = "x", country_str = "", age = 0, rating = 1500.7 };
             ratings.Receive("chess.rating.response", Page(IRRatingAll, row));
             ratings.Receive("chess.rating.response", Page(IRRatingMain, row, row));
-            Until(() => Rows<ProRatingModel>(ratings).Select(r => r.textPosition.text + " " + r.textRating.text).SequenceEqual(new[] { "11 1500", "12 1500" }));
+            Until(() => ratings.GetComponentsInChildren<ProRatingModel>().Select(r => r.textPosition.text + " " + r.textRating.text).SequenceEqual(new[] { "11 1500", "12 1500" }));
         }
 
         [Fact]
@@ -121,7 +116,7 @@ namespace Tests
             Func<int, string, DateTime, object> m = (id, text, d) => new { id, username = "x", message = text, created = d.AddHours(id).ToString("yyyy-MM-dd HH:mm:ss") };
             chat.messagesListView.Receive("chat.messages.response", Page(IRMessagesGame, m(9, "game", DateTime.Today)));
             chat.messagesListView.Receive("chat.messages.response", Page(IRMessagesChat, m(5, "today", DateTime.Today), m(4, "y2", yesterday), m(3, "y1", yesterday), m(2, "old", old)));
-            Until(() => Rows<ProMessageModel>(chat.messagesListView).Length == 4);
+            Until(() => chat.messagesListView.GetComponentsInChildren<ProMessageModel>().Length == 4);
             chat.inputMessage.text = "sent";
             chat.OnClickSend();
             Assert.Equal(new[] { "[" + old.Day + " " + Tr(cultureMonths[old.Month - 1]) + " " + old.Year + "]", "old", "[" + Tr(R_YESTERDAY) + "]", "y1", "y2", "[" + Tr(R_TODAY) + "]", "today", "sent" },

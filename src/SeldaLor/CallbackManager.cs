@@ -172,7 +172,6 @@ namespace SeldaLor
                 case "chess.finish":
                     Run(() => GamePlay().FinishGame(args));
                     break;
-                case "chess.diagram":
                 case "chess.diagram.response":
                     Run(() => Hlp.Scene.Flash(Hlp.i18n(Constants.R_DIAGRAM_READY)));
                     break;
@@ -182,7 +181,6 @@ namespace SeldaLor
                 case "user.exit":
                     Run(SessionEnded);
                     break;
-                case "chat.send":
                 case "chat.send.response":
                     if (args[Constants.RKSenderId] != null && (int)args[Constants.RKSenderId] != Hlp.Session.GetId())
                     {

@@ -59,11 +59,6 @@ namespace SeldaLor
             }
         }
 
-        public ChessGame GetGame()
-        {
-            return game;
-        }
-
         /// <summary>
         /// Selects a piece; with a piece of the other colour selected, this is a capture.
         /// </summary>

@@ -274,7 +274,7 @@ namespace VelveLia
 
         protected Sprite GetSprite(Piece piece)
         {
-            return GetFigures(piece.Owner)["prnbqk".IndexOf(char.ToLower(piece.GetFenCharacter()))];
+            return Hlp.Figure((UIPromotionCode)UIChessUtils.GetPromotionCode(piece), piece.Owner);
         }
 
         /// <summary>
@@ -498,11 +498,6 @@ namespace VelveLia
         public int GetEnemyId()
         {
             return enemyId;
-        }
-
-        public ChessGame GetGame()
-        {
-            return game;
         }
         #endregion
 

@@ -26,17 +26,11 @@ namespace UnityEngine
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        public static GameObject CreatePrefab(string name, params Type[] components)
-        {
-            var go = new GameObject(name) { m_Prefab = true };
-            foreach (Type t in components) go.AddComponent(t);
-            return go;
-        }
+        public static GameObject CreatePrefab(string name) { return new GameObject(name) { m_Prefab = true }; }
 
         public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
             Time.frameCount++;
             Input.BeginFrame();
             foreach (MonoBehaviour b in behaviours.ToArray())
@@ -68,7 +62,7 @@ namespace UnityEngine
             coroutines.Clear();
             pendingDestroy.Clear();
             Exceptions.Clear();
-            Time.time = Time.deltaTime = 0;
+            Time.deltaTime = 0;
             Time.frameCount = 0;
             Input.Clear();
             PlayerPrefs.Unload();
@@ -254,7 +248,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 
@@ -265,7 +258,7 @@ namespace UnityEngine
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -346,24 +339,14 @@ namespace UnityEngine
         public static void Save() { System.IO.File.WriteAllText(File, JsonConvert.SerializeObject(Values, Formatting.Indented)); }
     }
 
-    public class YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    /// <summary>A real HTTP GET on a background task; yield it in a coroutine to wait until isDone.</summary>
-    public class WWW : CustomYieldInstruction
+    /// <summary>A real HTTP GET on a background task; yield it in a coroutine to wait until it has finished.</summary>
+    public class WWW : IEnumerator
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         volatile bool finished;
@@ -387,8 +370,9 @@ namespace UnityEngine
             });
         }
 
-        public bool isDone { get { return finished; } }
-        public override bool keepWaiting { get { return !finished; } }
+        object IEnumerator.Current { get { return null; } }
+        bool IEnumerator.MoveNext() { return !finished; }
+        void IEnumerator.Reset() { }
         public string error { get { return finished ? failure : null; } }
         public byte[] bytes { get { return finished ? data : new byte[0]; } }
         public string text { get { return finished ? System.Text.Encoding.UTF8.GetString(data) : ""; } }

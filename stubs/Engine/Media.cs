@@ -4,14 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Texture : Object
+    public class Texture2D : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
+        public int width { get; }
+        public int height { get; }
 
-    public class Texture2D : Texture
-    {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
         /// <summary>Width and height come from a PNG header (IHDR), else 0.</summary>
@@ -28,13 +25,12 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public Sprite() { }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
+            return new Sprite { texture = texture, rect = rect };
         }
     }
 
@@ -52,18 +48,10 @@ namespace UnityEngine
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
     }
 
     public class ParticleSystem : Component
     {
-        public struct MinMaxCurve
-        {
-            public float constant;
-            public MinMaxCurve(float constant) { this.constant = constant; }
-            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
-        }
-
         public struct EmissionModule
         {
             internal ParticleSystem ps;
@@ -80,25 +68,21 @@ namespace UnityEngine
         public struct MainModule
         {
             internal ParticleSystem ps;
-            public MinMaxCurve startSpeed { get { return ps.startSpeed; } set { ps.startSpeed = value; } }
+            public float startSpeed { get { return ps.startSpeed; } set { ps.startSpeed = value; } }
         }
 
         internal bool emissionEnabled = true;
         internal float shapeRadius = 1f, shapeArc = 360f;
-        internal MinMaxCurve startSpeed = 5f;
+        internal float startSpeed = 5f;
 
-        public bool isPlaying { get; private set; }
         public EmissionModule emission { get { return new EmissionModule { ps = this }; } }
         public ShapeModule shape { get { return new ShapeModule { ps = this }; } }
         public MainModule main { get { return new MainModule { ps = this }; } }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
-    public enum TouchScreenKeyboardType
-    {
-        Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress
-    }
+    public enum TouchScreenKeyboardType { Default }
 
     /// <summary>Not supported on this platform; an opened keyboard only keeps its text.</summary>
     public class TouchScreenKeyboard
@@ -121,7 +105,6 @@ namespace UnityEngine
     /// <summary>Only reached on Android: calls do nothing and return default values.</summary>
     public class AndroidJavaObject
     {
-        public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
         public void CallStatic(string methodName, params object[] args) { }
         public T GetStatic<T>(string fieldName) { return default(T); }
@@ -129,6 +112,6 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) { }
     }
 }

@@ -42,7 +42,6 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object { return Engine.Clone(original, null, false); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Engine.Clone(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             return Engine.Clone(original, parent, worldPositionStays);
@@ -60,8 +59,6 @@ namespace UnityEngine
         internal readonly RectTransform rect;
         public Transform transform { get { return rect; } }
         public GameObject gameObject { get { return this; } }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -129,33 +126,30 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return components.Where(c => !c.m_Destroyed).OfType<T>().ToArray(); }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
             var list = new List<T>();
-            Collect(list, includeInactive, true);
+            Collect(list, true);
             return list.Count > 0 ? list[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(list, includeInactive, false);
+            Collect(list, false);
             return list.ToArray();
         }
 
-        bool Collect<T>(List<T> list, bool includeInactive, bool first)
+        /// <summary>The components of the active objects of the tree, depth first.</summary>
+        bool Collect<T>(List<T> list, bool first)
         {
-            if (m_Destroyed || (!includeInactive && !activeInHierarchy)) return false;
+            if (!activeInHierarchy) return false;
             foreach (Component c in components)
             {
                 if (c is T t && !c.m_Destroyed) { list.Add(t); if (first) return true; }
             }
             foreach (Transform child in transform.children.ToArray())
-                if (child.gameObject.Collect(list, includeInactive, first) && first) return true;
+                if (child.gameObject.Collect(list, first) && first) return true;
             return false;
         }
 
@@ -191,20 +185,16 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return gameObject.transform; } }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -228,7 +218,7 @@ namespace UnityEngine
     }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -284,7 +274,6 @@ namespace UnityEngine
 
     public class MissingReferenceException : Exception
     {
-        public MissingReferenceException() { }
         public MissingReferenceException(string message) : base(message) { }
     }
 

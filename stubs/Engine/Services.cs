@@ -6,7 +6,6 @@ using System.Globalization;
 namespace UnityEngine.Analytics
 {
     public enum Gender { Male, Female, Unknown }
-    public enum AnalyticsResult { Ok }
 
     /// <summary>Every call is recorded in Calls: (method, value) with the user id, the gender, or the event name and data.</summary>
     public static class Analytics
@@ -14,13 +13,12 @@ namespace UnityEngine.Analytics
         public static readonly List<(string method, object value, IDictionary<string, object> data)> Calls =
             new List<(string method, object value, IDictionary<string, object> data)>();
 
-        public static AnalyticsResult SetUserGender(Gender gender) { Calls.Add(("SetUserGender", gender, null)); return AnalyticsResult.Ok; }
-        public static AnalyticsResult SetUserId(string userId) { Calls.Add(("SetUserId", userId, null)); return AnalyticsResult.Ok; }
+        public static void SetUserGender(Gender gender) { Calls.Add(("SetUserGender", gender, null)); }
+        public static void SetUserId(string userId) { Calls.Add(("SetUserId", userId, null)); }
 
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             Calls.Add(("CustomEvent", customEventName, eventData == null ? null : new Dictionary<string, object>(eventData)));
-            return AnalyticsResult.Ok;
         }
     }
 }
@@ -30,14 +28,11 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; internal set; }
-        public string storeSpecificId { get; internal set; }
     }
 
     public class ProductMetadata
     {
-        public decimal localizedPrice { get; internal set; }
         public string localizedPriceString { get; internal set; }
-        public string isoCurrencyCode { get; internal set; }
     }
 
     public class Product
@@ -45,7 +40,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; internal set; }
         public ProductMetadata metadata { get; internal set; }
         public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
     }
 
     /// <summary>
@@ -70,12 +64,8 @@ namespace UnityEngine.Purchasing
             {
                 products[id] = new Product
                 {
-                    definition = new ProductDefinition { id = id, storeSpecificId = id },
-                    metadata = new ProductMetadata
-                    {
-                        localizedPrice = price, isoCurrencyCode = "USD",
-                        localizedPriceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture)
-                    }
+                    definition = new ProductDefinition { id = id },
+                    metadata = new ProductMetadata { localizedPriceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture) }
                 };
             }
             IsInitialized = true;
@@ -88,8 +78,7 @@ namespace UnityEngine.Purchasing
             Product p = GetProduct(id);
             if (p == null) { onFailed?.Invoke(null, "ProductUnavailable"); return; }
             if (!AnswerPaid) { onFailed?.Invoke(p, "PaymentDeclined"); return; }
-            p.transactionID = Guid.NewGuid().ToString("N");
-            p.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + p.transactionID + "\",\"ProductId\":\"" + id + "\"}";
+            p.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + Guid.NewGuid().ToString("N") + "\",\"ProductId\":\"" + id + "\"}";
             onPaid?.Invoke(p);
         }
 

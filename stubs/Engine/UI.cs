@@ -7,19 +7,14 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour { }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public class BaseEventData { }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
-        public Vector2 position, pressPosition;
-
-        public PointerEventData() { }
+        public Vector2 position;
     }
 }
 
@@ -27,9 +22,8 @@ namespace UnityEngine.UI
 {
     public class Graphic : UIBehaviour
     {
-        public virtual Color color { get; set; } = Color.white;
+        public Color color { get; set; } = Color.white;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public virtual void SetNativeSize() { }
     }
 
     public class MaskableGraphic : Graphic { }
@@ -37,7 +31,7 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         string m_Text = "";
-        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
     }
 
     public class Image : MaskableGraphic
@@ -51,7 +45,7 @@ namespace UnityEngine.UI
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 
         /// <summary>Sizes the rect to the sprite's pixel size.</summary>
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (sprite == null) return;
             rectTransform.anchorMax = rectTransform.anchorMin;
@@ -64,21 +58,15 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        public void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
+        public UnityEvent onClick = new UnityEvent();
     }
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-
         bool m_IsOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 
         public bool isOn
         {
@@ -89,19 +77,9 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public class SubmitEvent : UnityEvent<string> { }
-        public class OnChangeEvent : UnityEvent<string> { }
-
         protected TouchScreenKeyboard m_Keyboard;
         string m_Text = "";
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-
-        public string text
-        {
-            get { return m_Text; }
-            set { value = value ?? ""; if (m_Text == value) return; m_Text = value; onValueChanged.Invoke(value); }
-        }
+        public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
     }
 
     public class Dropdown : Selectable
@@ -110,17 +88,13 @@ namespace UnityEngine.UI
         {
             public string text { get; set; }
             public Sprite image { get; set; }
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
             public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
         }
 
-        public class DropdownEvent : UnityEvent<int> { }
-
         List<OptionData> m_Options = new List<OptionData>();
         int m_Value;
         public Text captionText;
-        public DropdownEvent onValueChanged = new DropdownEvent();
 
         public List<OptionData> options
         {
@@ -136,7 +110,6 @@ namespace UnityEngine.UI
                 if (value == m_Value || m_Options.Count == 0) return;
                 m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
                 RefreshShownValue();
-                onValueChanged.Invoke(m_Value);
             }
         }
 
@@ -146,8 +119,6 @@ namespace UnityEngine.UI
             OptionData o = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
             if (captionText != null) captionText.text = o?.text ?? "";
         }
-
-        public void AddOptions(List<OptionData> list) { m_Options.AddRange(list); RefreshShownValue(); }
 
         public void AddOptions(List<string> list)
         {
@@ -160,32 +131,21 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-
-        Vector2 m_Position = Vector2.up;
         public RectTransform content;
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-
-        public Vector2 normalizedPosition
-        {
-            get { return m_Position; }
-            set { if (m_Position == value) return; m_Position = value; onValueChanged.Invoke(value); }
-        }
-
-        public float horizontalNormalizedPosition { get { return m_Position.x; } set { normalizedPosition = new Vector2(value, m_Position.y); } }
-        public float verticalNormalizedPosition { get { return m_Position.y; } set { normalizedPosition = new Vector2(m_Position.x, value); } }
+        public Vector2 normalizedPosition = Vector2.up;
+        public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition.y = value; } }
     }
 
     public class LayoutElement : UIBehaviour
     {
-        public float preferredWidth = -1, preferredHeight = -1;
+        public float preferredHeight = -1;
     }
 
     public class ContentSizeFitter : UIBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { Unconstrained }
 
-        public FitMode horizontalFit, verticalFit;
+        public FitMode horizontalFit;
     }
 }
 
@@ -194,7 +154,7 @@ namespace UnityEngine.UI.Extensions
     public class UIParticleSystem : MaskableGraphic
     {
         public Sprite particleSprite;
-        public Texture particleTexture;
+        public Texture2D particleTexture;
 
         /// <summary>The particles take the texture of particleSprite.</summary>
         public void RefreshParticleSprite() { particleTexture = particleSprite != null ? particleSprite.texture : null; }

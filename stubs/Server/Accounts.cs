@@ -133,15 +133,7 @@ namespace Server
 
         protected JObject ProfileOf(User u, User viewer)
         {
-            JObject o = Card(u, viewer);
-            o["result"] = 0;
-            o["name"] = u.Name;
-            o["surname"] = u.Surname;
-            o["about"] = u.About;
-            o["birthday"] = u.Birthday;
-            o["email"] = u.Email;
-            o["male"] = u.Male;
-            return o;
+            return Card(u, viewer, new { result = 0, name = u.Name, surname = u.Surname, about = u.About, birthday = u.Birthday, email = u.Email, male = u.Male });
         }
 
         /// <summary>Reads a profile by id_user (own when 0), or saves the own one when save is 1.</summary>

@@ -292,11 +292,11 @@ namespace Server
             Push(u, "user.transfer.response", new { result = 0, amount, amount_type = type });
         }
 
-        /// <summary>The player card every list, game and profile uses.</summary>
-        protected JObject Card(User u, User viewer = null)
+        /// <summary>The player card every list, game and profile uses, with the extra fields merged in.</summary>
+        protected JObject Card(User u, User viewer = null, object extra = null)
         {
             JObject country = Country(u.CountryId);
-            return J(new
+            JObject card = J(new
             {
                 id = u.Id,
                 username = u.Username,
@@ -313,9 +313,13 @@ namespace Server
                 wins = u.Wins,
                 loses = u.Loses,
                 draws = u.Draws,
-                online = u.Online ? 1 : 0,
                 is_friend = viewer != null && viewer.Friends.Contains(u.Id) ? 1 : 0
             });
+            if (extra != null)
+            {
+                card.Merge(J(extra));
+            }
+            return card;
         }
 
         protected JObject Country(int id)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ChessDotNet;
 using Newtonsoft.Json.Linq;
+using VelveLia;
 using static SeldaLor.Constants;
 
 namespace Server
@@ -65,16 +66,12 @@ namespace Server
                 : (p.Owner == Player.White ? 10 : 20) + "prnbqk".IndexOf(char.ToLowerInvariant(p.GetFenCharacter())) + 1).ToArray();
         }
 
-        /// <summary>UIPromotionCode to the ChessDotNet letter: 1 bishop, 3 knight, 5 queen, 6 rook.</summary>
-        protected static char? PromoChar(int code)
-        {
-            return code == 1 ? 'B' : code == 3 ? 'N' : code == 5 ? 'Q' : code == 6 ? 'R' : (char?)null;
-        }
-
+        /// <summary>The move with its UIPromotionCode as the ChessDotNet letter; a code that is no promotion piece gives a queen.</summary>
         protected static Move ToMove(ChessGame chess, int[] m)
         {
             Position from = new Position(m[0], m[1]), to = new Position(m[2], m[3]);
-            return new Move(from, to, chess.WhoseTurn, chess.IsPromotionMove(from, to) ? PromoChar(m[4]) ?? 'Q' : (char?)null);
+            char p = char.ToUpperInvariant(UIChessUtils.GetPromotionPiece(m[4], chess.WhoseTurn).GetFenCharacter());
+            return new Move(from, to, chess.WhoseTurn, chess.IsPromotionMove(from, to) ? "QRBN".IndexOf(p) >= 0 ? p : 'Q' : (char?)null);
         }
 
         protected static int Seconds(Game g, int side)
@@ -89,9 +86,7 @@ namespace Server
 
         protected JObject GameCard(Game g, int side)
         {
-            JObject card = Card(g.Side(side));
-            card["time"] = Seconds(g, side);
-            return card;
+            return Card(g.Side(side), null, new { time = Seconds(g, side) });
         }
 
         /// <summary>The game state of chess.start and chess.getgame; viewer null for replays and watchers.</summary>
@@ -158,8 +153,7 @@ namespace Server
             }
             g.Charge();
             g.Chess.MakeMove(move, true);
-            char p = move.Promotion ?? ' ';
-            m[4] = p == 'B' ? 1 : p == 'N' ? 3 : p == 'Q' ? 5 : p == 'R' ? 6 : 0;
+            m[4] = move.Promotion == null ? 0 : UIChessUtils.GetPromotionCode(g.Chess.GetPieceAt(move.NewPosition));
             g.Moves.Add(m);
             g.Offers.Clear();
             SendGame(g, "chess.move.response", new { result = 0, id_game = g.Id, move = m, turn = g.Turn, users = Clocks(g) });
@@ -403,16 +397,13 @@ namespace Server
             Page(c, r, list.OrderByDescending(g => g.Id).Select(g => J(new
             {
                 id = g.Id,
-                id_game = g.Id,
                 users = new[] { GameCard(g, 1), GameCard(g, 2) },
                 bet = g.Bet,
                 bet_type = g.BetType,
                 game_time = g.Minutes,
                 created = D(g.Created),
                 winner = g.Winner,
-                status = g.Status,
-                moves_count = g.Moves.Count,
-                users_count = g.Watchers.Count
+                status = g.Status
             })));
         }
     }

@@ -96,7 +96,7 @@ namespace Server
             {
                 result = ECNoData; // a bet off the list, or one the list shows "denied"
             }
-            else if (result == 0 && (u.Game != null || Busy(u)))
+            else if (result == 0 && Busy(u))
             {
                 result = ECUserBusy;
             }
@@ -166,15 +166,7 @@ namespace Server
 
         protected JObject JoinInfo(Order o, User other)
         {
-            JObject j = Card(other);
-            j["result"] = 0;
-            j["id_order"] = o.Id;
-            j["order_type"] = o.Type;
-            j["bet"] = o.Bet;
-            j["bet_type"] = o.BetType;
-            j["time"] = o.MinTime;
-            j["min_time"] = o.MinTime;
-            return j;
+            return Card(other, null, new { result = 0, order_type = o.Type, bet = o.Bet, bet_type = o.BetType, time = o.MinTime });
         }
 
         /// <summary>Both players get {id_user, status}; two accepts start the game, a decline unblocks the order.</summary>
@@ -243,17 +235,11 @@ namespace Server
 
         protected JObject OrderRow(Order o, int status)
         {
-            JObject j = Card(o.Owner);
-            j["id"] = o.Id;
-            j["status"] = status;
-            j["order_type"] = o.Type;
-            j["bet"] = o.Bet;
-            j["bet_type"] = o.BetType;
-            j["min_time"] = o.MinTime;
-            j["max_time"] = o.MaxTime;
-            j["min_rating"] = o.MinRating;
-            j["max_rating"] = o.MaxRating;
-            return j;
+            return Card(o.Owner, null, new
+            {
+                id = o.Id, status, order_type = o.Type, bet = o.Bet, bet_type = o.BetType,
+                min_time = o.MinTime, max_time = o.MaxTime, min_rating = o.MinRating, max_rating = o.MaxRating
+            });
         }
 
         /// <summary>Open orders as rows with status 1, a blocked one followed by its status 2 row.</summary>

@@ -53,23 +53,18 @@ namespace Server
                 Reply(c, r, new JObject
                 {
                     ["result"] = 0, ["item_cnt"] = PageSize, ["count"] = list.Count,
-                    ["data"] = new JArray(rows.Select(m => J(new { id = m.Id, id_user = m.From.Id, username = m.From.Username, avatar = m.From.Avatar, message = m.Text, created = D(m.Created) })))
+                    ["data"] = new JArray(rows.Select(m => J(new { id = m.Id, id_user = m.From.Id, username = m.From.Username, message = m.Text, created = D(m.Created) })))
                 });
             });
             On("chat.list", (c, r) =>
             {
                 User me = c.User;
                 Page(c, r, messages.Where(m => m.GameId == 0 && (m.From == me || m.To == me))
-                    .GroupBy(m => m.From == me ? m.To : m.From).OrderByDescending(d => d.Last().Id).Select(d =>
+                    .GroupBy(m => m.From == me ? m.To : m.From).OrderByDescending(d => d.Last().Id).Select(d => Card(d.Key, me, new
                     {
-                        JObject row = Row(d.Key, me);
-                        row["id_receiver"] = d.Key.Id;
-                        row["cnt_new"] = d.Count(m => m.To == me && !m.Read);
-                        row["message"] = d.Last().Text;
-                        row["created"] = D(d.Last().Created);
-                        row["rating"] = d.Key.Rating.ToString();
-                        return row;
-                    }));
+                        id_receiver = d.Key.Id, cnt_new = d.Count(m => m.To == me && !m.Read), message = d.Last().Text,
+                        created = D(d.Last().Created), rating = d.Key.Rating.ToString()
+                    })));
             });
             On("chat.clear", (c, r) =>
             {
@@ -101,9 +96,7 @@ namespace Server
 
         protected JObject Row(User u, User viewer)
         {
-            JObject row = Card(u, viewer);
-            row["id_receiver"] = u.Id;
-            return row;
+            return Card(u, viewer, new { id_receiver = u.Id });
         }
 
         /// <summary>Ratings: status 0 all time, 1/2/3 players seen in the last week/month/year; id_country 0 all; is_online -1 all, 0, 1.</summary>

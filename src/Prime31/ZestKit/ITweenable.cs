@@ -1,7 +1,7 @@
 namespace Prime31.ZestKit
 {
     /// <summary>
-    /// Anything the TweenManager can run: started, ticked once a frame until done, stopped.
+    /// Anything the TweenManager can run: started, then ticked once a frame until done.
     /// </summary>
     public interface ITweenable
     {
@@ -14,11 +14,6 @@ namespace Prime31.ZestKit
         /// (Re)starts from the beginning and hands itself to the TweenManager.
         /// </summary>
         void start();
-
-        /// <summary>
-        /// Stops at once; with bringToCompletion the end value is set and the completion handler runs.
-        /// </summary>
-        void stop(bool bringToCompletion = false);
 
         bool isRunning();
     }

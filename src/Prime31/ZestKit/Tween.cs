@@ -109,24 +109,6 @@ namespace Prime31.ZestKit
             return running;
         }
 
-        public void stop(bool bringToCompletion = false)
-        {
-            if (!running)
-            {
-                return;
-            }
-            running = false;
-            if (bringToCompletion)
-            {
-                bool endsAtStart = loopType == LoopType.PingPong && loops != 0;
-                target.setTweenedValue(endsAtStart ? fromValue : toValue);
-                if (completionHandler != null)
-                {
-                    completionHandler(this);
-                }
-            }
-        }
-
         public bool tick(float deltaTime)
         {
             if (!running)
