@@ -9,7 +9,9 @@ using System.Reflection;
 using System.Text;
 using SeldaLor;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using VelveLia;
 
 namespace Host
 {
@@ -94,12 +96,16 @@ namespace Host
                 ?? throw new ArgumentException("no component type " + name);
         }
 
-        /// <summary>"Type" or "Type#n": the n-th (0-based) live component of that type.</summary>
+        /// <summary>"Type", "Type#n" or "Type#name": the n-th (0-based) live component of that type, or the one on the object of that name (a board piece by its square).</summary>
         public static Component Target(string spec)
         {
             string[] p = spec.Split('#');
-            int n = p.Length > 1 ? int.Parse(p[1]) : 0;
+            int n = 0;
             List<Component> list = Live(TypeByName(p[0]));
+            if (p.Length > 1 && !int.TryParse(p[1], out n))
+            {
+                list = list.Where(c => c.gameObject.name == p[1]).ToList();
+            }
             if (n >= list.Count)
             {
                 throw new ArgumentException("there are " + list.Count + " live " + p[0]);
@@ -200,7 +206,28 @@ namespace Host
             {
                 return Newtonsoft.Json.Linq.JToken.Parse(s);
             }
+            if (t == typeof(PointerEventData))
+            {
+                return Pointer(s);
+            }
             return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// A tap or drag at the centre of a square ("e2") of the shown board, turned as it is shown: the
+        /// first piece of the board (a dragged one goes last) tells by where it stands whether it is.
+        /// </summary>
+        public static PointerEventData Pointer(string square)
+        {
+            GameObject wrapper = Live(typeof(ProBoardView)).Cast<ProBoardView>().Select(b => b.figuresWrapper).First(w => w.activeInHierarchy);
+            RectTransform board = (RectTransform)wrapper.transform, first = (RectTransform)wrapper.GetComponentsInChildren<UIChessPiece>()[0].transform;
+            int x, y;
+            UIChessManager.SquareAt(wrapper, first.TransformPoint(first.rect.center), false, out x, out y);
+            bool turned = x != first.GetComponent<UIChessPiece>().PositionModel.X;
+            ChessDotNet.Position p = new ChessDotNet.Position(square);
+            Rect r = board.rect;
+            Vector2 local = new Vector2(r.x + ((turned ? 7 - p.X : p.X) + 0.5f) * r.width / 8, r.y + ((turned ? 7 - p.Y : p.Y) + 0.5f) * r.height / 8);
+            return new PointerEventData { position = board.TransformPoint(local) };
         }
 
         /// <summary>The open windows and what the scene and each open window show.</summary>

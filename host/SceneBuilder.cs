@@ -60,16 +60,16 @@ namespace Host
         static readonly (string id, Type[] types)[] Contents =
         {
             (ICGame, new[] { typeof(ContentLobby) }), (ICGameplay, new[] { typeof(ContentGamePlay) }),
-            (ICCommunity, new[] { typeof(ContentCommunity) }), (ICRatings, new[] { typeof(WindowContent), typeof(ProRatingsListView) }),
+            (ICCommunity, new[] { typeof(ContentCommunity) }), (ICRatings, new[] { typeof(WindowContent), typeof(ProRatingsListView), typeof(ListStarter) }),
             (ICEnemyProfile, new[] { typeof(ContentEnemyProfile) }), (ICFriends, new[] { typeof(ContentFriends) }),
             (ICAllPlayers, new[] { typeof(ContentAllPlayers) }), (ICReplays, new[] { typeof(ContentReplays) }),
-            (ICOnlineGames, new[] { typeof(WindowContent), typeof(ProOnlineGamesListView) }), (ICEditProfile, new[] { typeof(ContentEditProfile) }),
+            (ICOnlineGames, new[] { typeof(WindowContent), typeof(ProOnlineGamesListView), typeof(ListStarter) }), (ICEditProfile, new[] { typeof(ContentEditProfile) }),
         };
 
         /// <summary>Views a window holds that no field names (found by the code that uses them).</summary>
-        static readonly Dictionary<string, (string name, Type type)[]> Extras = new Dictionary<string, (string, Type)[]>
+        static readonly Dictionary<string, (string name, Type[] types)[]> Extras = new Dictionary<string, (string, Type[])[]>
         {
-            [IWSelling] = new[] { ("history", typeof(ProCashListView)) },
+            [IWSelling] = new[] { ("history", new[] { typeof(ProCashListView), typeof(ListStarter) }) },
         };
 
         /// <summary>Static captions (LocalizedLabel: the object's name is the translation key) per window.</summary>
@@ -243,12 +243,16 @@ namespace Host
                 c.contents = Contents.Select(x => BuildContent(go, x.id, x.types)).ToArray();
                 c.defaultContentID = ICGame;
             }
-            (string name, Type type)[] extras;
+            (string name, Type[] types)[] extras;
             if (Extras.TryGetValue(id, out extras))
             {
                 foreach (var x in extras)
                 {
-                    Add(Child(go, x.name), x.type, x.type.Name, 1, new List<Type>());
+                    GameObject child = Child(go, x.name);
+                    foreach (Type t in x.types)
+                    {
+                        Add(child, t, t.Name, 1, new List<Type>());
+                    }
                 }
             }
             string[] keys;

@@ -1,8 +1,8 @@
 using System.Linq;
+using Host;
 using Newtonsoft.Json.Linq;
 using SeldaLor;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using VelveLia;
 using Xunit;
 using static SeldaLor.Constants;
@@ -28,7 +28,22 @@ namespace Tests
             Send("chess.move", new { move = new[] { a.X, a.Y, b.X, b.Y, 0 } });
         }
 
-        /// <summary>Moves from the current position, each waited for: White's (the player's) by two clicks, Black's by the rival.</summary>
+        /// <summary>A tap on a square of the shown board, through the board's own handler.</summary>
+        public static void Tap(string square)
+        {
+            Inspector.Find<ProBoardView>().OnPointerClick(Inspector.Pointer(square));
+        }
+
+        /// <summary>A drag of the piece on a square to another, through the piece's own handlers.</summary>
+        public static void Drag(string from, string to)
+        {
+            UIChessPiece piece = (UIChessPiece)Inspector.Target("UIChessPiece#" + from);
+            piece.OnBeginDrag(Inspector.Pointer(from));
+            piece.OnDrag(Inspector.Pointer(to));
+            piece.OnEndDrag(Inspector.Pointer(to));
+        }
+
+        /// <summary>Moves from the current position, each waited for: White's (the player's) by two taps, Black's by the rival.</summary>
         public static void Play(Rival rival, params string[] moves)
         {
             foreach (string m in moves)
@@ -36,8 +51,8 @@ namespace Tests
                 int n = Hlp.Chess.GetMovesCount();
                 if (n % 2 == 0)
                 {
-                    Hlp.Chess.ClickSquare(m.Substring(0, 2));
-                    Hlp.Chess.ClickSquare(m.Substring(2));
+                    Tap(m.Substring(0, 2));
+                    Tap(m.Substring(2));
                 }
                 else
                 {
@@ -163,15 +178,11 @@ namespace Tests
             Frames(30);
             Assert.False(Open(IWConfirmAction)); // an answer to an offer a move dropped is refused: no new offer
             Play(bob, "e4d5", "c7c6");
-            UIChessPiece pawn = play.boardView.figuresWrapper.GetComponentsInChildren<UIChessPiece>().First(v => v.name == "d5");
-            RectTransform wrapper = play.boardView.figuresWrapper.GetComponent<RectTransform>();
-            Rect r = wrapper.rect;
-            pawn.OnBeginDrag(new PointerEventData());
-            pawn.OnEndDrag(new PointerEventData { position = (Vector2)wrapper.position + new Vector2(r.x + 2.5f * r.width / 8, r.y + 5.5f * r.height / 8) });
+            Drag("d5", "c6");
             Until(() => Hlp.Chess.GetMovesCount() == 5);
             Play(bob, "g8f6", "c6b7", "e7e6");
-            Hlp.Chess.ClickSquare("b7");
-            Hlp.Chess.ClickSquare("a8");
+            Tap("b7");
+            Tap("a8");
             Until(() => Open(IWPromotion));
             Window<PromotionWindowController>(IWPromotion).OnClick(UIPromotionCode.Knight);
             Until(() => Hlp.Chess.GetMovesCount() == 9);

@@ -41,6 +41,15 @@ namespace Tests
             }
         }
 
+        /// <summary>Lets the store's receipts credit store products (no store stands behind the server otherwise).</summary>
+        public void LetStoreCredit(bool on)
+        {
+            lock (sync)
+            {
+                creditStore = on;
+            }
+        }
+
         public JObject LastFeedback()
         {
             lock (sync)

@@ -8,7 +8,7 @@ using static Tests.Rival;
 
 namespace Tests
 {
-    /// <summary>J7: play against the rival: board, legal moves, moves and a capture with sounds, clocks; draw, take-back and resign (the player answering: GameRulesTests).</summary>
+    /// <summary>J7: play against the rival: board, legal moves, moves by tap and by drag (refused when drag is off) and a capture with sounds, clocks; draw, take-back and resign (the player answering: GameRulesTests).</summary>
     public class J07PlayTests
     {
         [Fact]
@@ -25,11 +25,17 @@ namespace Tests
             Assert.Equal(("ann", "bob", "05:00"), (play.playerBar.textUsername.text, play.enemyBar.textUsername.text, play.enemyBar.textTimer.text));
             Assert.True(play.playerBar.imageTurnMarker.gameObject.activeSelf);
 
-            Hlp.Chess.ClickSquare("e2");
+            Tap("e2");
             Assert.Equal(3, play.boardView.selectionWrapper.transform.childCount);
-            Hlp.Chess.ClickSquare("e5");
+            Tap("e5");
             Assert.False(play.boardView.selectionWrapper.activeSelf);
-            Play(bob, "e2e4");
+            Hlp.Session.SetOptDragAndDrop(false);
+            Drag("e2", "e4");
+            Frames(5);
+            Assert.Equal(('P', 0), (Shown(play, "e2"), Hlp.Chess.GetMovesCount()));
+            Hlp.Session.SetOptDragAndDrop(true);
+            Drag("e2", "e4");
+            Until(() => Hlp.Chess.GetMovesCount() == 1);
             Frames(1);
             Assert.Equal(('.', 'P', true), (Shown(play, "e2"), Shown(play, "e4"), play.enemyBar.imageTurnMarker.gameObject.activeSelf));
             Play(bob, "d7d5");
@@ -55,6 +61,7 @@ namespace Tests
             Assert.Equal(('p', 'P', 0, true), (Shown(play, "d5"), Shown(play, "e4"), captured(play.blackDeadPool), play.playerBar.imageTurnMarker.gameObject.activeSelf));
 
             play.OnClickResign();
+            Assert.DoesNotContain("id.str", confirm.uiTitle.text + confirm.uiMessage.text);
             confirm.OnClickAgree();
             Assert.Equal(Hlp.Session.GetId(), (int)bob.Wait("chess.resign.response")["id_user"]);
             Until(() => Open(IWFinish));

@@ -27,10 +27,11 @@ namespace Tests
             Assert.Equal(Tr("id.str.calc.result"), finish.analyzeView.textMsg.text);
             Assert.False(finish.analyzeView.btnView.interactable);
             Until(() => Flashed(Tr(R_DIAGRAM_READY)) && finish.analyzeView.btnView.interactable);
+            Assert.DoesNotContain("id.str", finish.analyzeView.textMsg.text);
             Assert.Equal((Hlp.i18n("id.str.moves.best", "1"), Hlp.i18n("id.str.moves.weak", "3")), (finish.analyzeView.textBest.text, finish.analyzeView.textWeak.text));
 
             finish.gradeView.OnClickGrade(1);
-            Assert.False(finish.gradeView.gameObject.activeSelf);
+            Assert.Equal((false, true), (finish.gradeView.gameObject.activeSelf, Flashed(Tr(R_VOTE_ACCEPTED)) && Tr(R_VOTE_ACCEPTED) != R_VOTE_ACCEPTED));
             Until(() => (int)bob.Ask("chess.getrep", new { id_user = bob.Id })["votes"] == 1);
 
             finish.ClickOnViewAnalyze();

@@ -83,11 +83,10 @@ namespace Tests
             }
         }
 
-        /// <summary>The live games tab (content and list Init, as its button does), then the first row.</summary>
+        /// <summary>The live games tab (its list loads when shown), then the first row.</summary>
         static string Watch(GeneralWindowController general)
         {
             general.SetContent(ICOnlineGames);
-            general.GetContent(ICOnlineGames).GetComponent<ProOnlineGamesListView>().Init();
             ProOnlineGameModel row = null;
             Until(() => (row = general.GetComponentInChildren<ProOnlineGameModel>()) != null);
             row.OnClickItemButton();

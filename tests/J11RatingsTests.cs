@@ -16,11 +16,11 @@ namespace Tests
         {
             Start();
             Social.Register(23, "r");
-            Player("rita").SetContent(ICRatings);
+            GeneralWindowController general = Player("rita");
             Social.Edit(u => u.Username.StartsWith("r"), (u, i) => (u.Rating, u.CountryId) = (2000 - i, i < 3 ? 3 : 0));
+            general.SetContent(ICRatings);
             ProRatingsListView ratings = Inspector.Find<ProRatingsListView>();
             Func<string[]> shown = () => Social.Shown<ProRatingModel>(ratings, r => r.textPosition.text + " " + r.textUsername.text + " " + r.textRating.text);
-            ratings.Init();
             Until(() => shown().Length == 20);
             Assert.Equal(new[] { Tr(R_ALL), Tr("id.country.de") }, ratings.dropdownCountry.options.Take(2).Select(o => o.text));
             Assert.Equal(new[] { "1 r0 2000", "2 r1 1999" }, shown().Take(2));

@@ -6,7 +6,7 @@ using static Tests.Game;
 
 namespace Tests
 {
-    /// <summary>J16: settings are kept on the device, sent to the server and read back at the next login.</summary>
+    /// <summary>J16: settings are kept on the device (saved on quit), sent to the server and read back at the next login.</summary>
     public class J16SettingsTests
     {
         [Fact]
@@ -54,6 +54,9 @@ namespace Tests
             Assert.True(session.IsOptSoundEnabled() && session.IsPromotionToQueenEnabled());
             Assert.False(session.IsDragAndDropEnabled());
             Assert.True(session.IsOptClickEnabled());
+            Engine.Quit();
+            Engine.Reset();
+            Assert.Equal(2, PlayerPrefs.GetInt("theme_board")); // read back from prefs.json, saved on quit
         }
     }
 }

@@ -45,8 +45,10 @@ namespace Tests
             selling.inputAccountData.text = "4111";
             selling.OnClickSubmit();
             Until(() => Flashed(Tr("id.str.accepted")) && Hlp.Session.GetDiamondCount() == 0);
+            CloseTop();
+            general.OpenWindow(IWSelling);
+            Until(() => Open(IWSelling));
             ProCashListView history = Inspector.Find<ProCashListView>();
-            history.Init();
             Until(() => history.GetComponentsInChildren<ProSellItemModel>().Length == 1);
             ProSellItemModel row = history.GetComponentsInChildren<ProSellItemModel>()[0];
             Assert.Equal("250 2.50 " + Tr("id.str_5.status.0"), row.textCount.text + " " + row.textProfit.text + " " + row.textStatus.text);

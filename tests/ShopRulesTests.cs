@@ -6,7 +6,7 @@ using static Tests.Game;
 
 namespace Tests
 {
-    /// <summary>Rules under J17: a store product is granted only on the store's paid answer with its receipt, an in-game one from the balance; not enough funds; VIP; the payout minimum.</summary>
+    /// <summary>Rules under J17: a store product is refused whatever the receipt, unless the test's server lets the store's paid answer credit it once, an in-game one from the balance; not enough funds; VIP; the payout minimum.</summary>
     public class ShopRulesTests
     {
         [Fact]
@@ -16,18 +16,20 @@ namespace Tests
             GeneralWindowController general = Player("ida");
             using (Rival p = new Rival("jon"))
             {
-                Assert.Equal(ECNoData, (int)p.Ask("shop.purchase", new { id = 4 })["result"]);
+                string madeUp = "{\"TransactionID\":\"t1\",\"ProductId\":\"chess.emerald.500\"}";
+                Assert.Equal(ECNoData, (int)p.Ask("shop.purchase", new { id = 4, receipt = madeUp })["result"]);
                 Assert.Equal(250, (int)p.Ask("shop.purchase", new { id = 1 })["diamond_count"]);
 
                 ProProductView emeralds = ShopSteps.Tile(ShopSteps.OpenShop(general).chamberOfDiamonds, 1);
-                StoreStandIn.AnswerPaid = true;
+                Backend.LetStoreCredit(true);
+                UnityPurchasing.AnswerPaid = true;
                 try
                 {
                     emeralds.OnClickButton();
                 }
                 finally
                 {
-                    StoreStandIn.AnswerPaid = false;
+                    UnityPurchasing.AnswerPaid = false;
                 }
                 Until(() => Open(IWShopSuccess));
                 Assert.False(Open(IWConfirmAction));
@@ -35,8 +37,9 @@ namespace Tests
                 CloseTop();
                 CloseTop();
                 Until(() => ShopSteps.Balance(general) == "1100 800");
-                string receipt = StoreStandIn.GetProduct("chess.emerald.500").receipt;
+                string receipt = Hlp.IAP.GetProduct("chess.emerald.500").receipt;
                 Assert.Equal(ECNoData, (int)p.Ask("shop.purchase", new { id = 4, receipt })["result"]);
+                Backend.LetStoreCredit(false);
             }
         }
 

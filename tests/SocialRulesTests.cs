@@ -71,7 +71,6 @@ namespace Tests
             Start();
             Player("rob").SetContent(ICRatings);
             ProRatingsListView ratings = Inspector.Find<ProRatingsListView>();
-            ratings.Init();
             Until(() => ratings.GetComponentsInChildren<ProRatingModel>().Length > 0);
             ratings.RequestPage(2, "");
             Until(() => ratings.GetComponentsInChildren<ProRatingModel>().Length == 0);

@@ -8,13 +8,13 @@ using UnityEngine.Purchasing;
 namespace SeldaLor
 {
     /// <summary>
-    /// Shop products and the platform store. The product list is asked of the server once; when it
-    /// arrives the store is set up with the external products (is_external 1: product_id at
-    /// price_sum) and the callers waiting in InitIAP run. A paid store purchase is then bought on
+    /// Shop products and the platform store (Unity IAP). The product list is asked of the server
+    /// once; when it arrives the store is set up with the external products (is_external 1:
+    /// product_id) and the callers waiting in InitIAP run. A paid store purchase is then bought on
     /// the server like any product (shop.purchase, with the store's receipt), and its answer reaches
     /// CallbackManager.
     /// </summary>
-    public class IAPManager : MonoBehaviour, IEventListener
+    public class IAPManager : MonoBehaviour, IEventListener, IStoreListener
     {
         public static IAPManager Instance;
 
@@ -22,6 +22,8 @@ namespace SeldaLor
         protected bool requested;
         protected readonly List<Action> waiting = new List<Action>();
         protected ProductModel lastPurchase;
+        protected IStoreController controller;
+        protected IExtensionProvider extensions;
 
         void Awake()
         {
@@ -65,15 +67,16 @@ namespace SeldaLor
         protected void ProductsFetched(JObject args)
         {
             products = args[Constants.RKData] as JArray ?? new JArray();
-            List<(string productId, decimal price)> external = new List<(string productId, decimal price)>();
+            ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
             foreach (JToken product in products)
             {
                 if (product.Value<int?>(Constants.RKIsExternal) == 1)
                 {
-                    external.Add((product.Value<string>(Constants.RKProductId), product.Value<decimal?>(Constants.RKPriceSum).GetValueOrDefault()));
+                    builder.AddProduct(product.Value<string>(Constants.RKProductId),
+                        product.Value<int?>(Constants.RKProductType) == Constants.MTSubscribe ? ProductType.Subscription : ProductType.Consumable);
                 }
             }
-            StoreStandIn.Initialize(external);
+            UnityPurchasing.Initialize(this, builder);
 
             Action[] ready = waiting.ToArray();
             waiting.Clear();
@@ -83,12 +86,23 @@ namespace SeldaLor
             }
         }
 
+        public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
+        {
+            this.controller = controller;
+            this.extensions = extensions;
+        }
+
+        public void OnInitializeFailed(InitializationFailureReason error)
+        {
+            Debuger.Log("Store initialization failed: " + error);
+        }
+
         /// <summary>
         /// The store is ready for purchases.
         /// </summary>
         public bool IsInitialized()
         {
-            return products != null && StoreStandIn.IsInitialized;
+            return products != null && controller != null;
         }
 
         public JArray GetFetchedProducts()
@@ -101,7 +115,7 @@ namespace SeldaLor
         /// </summary>
         public Product GetProduct(string storeProductId)
         {
-            return IsInitialized() ? StoreStandIn.GetProduct(storeProductId) : null;
+            return IsInitialized() ? controller.products.WithID(storeProductId) : null;
         }
 
         public void SetLastPurchase(ProductModel product)
@@ -121,35 +135,36 @@ namespace SeldaLor
                 Errors.ErrorPopup(Hlp.i18n(Constants.ETProductUnavailable), Hlp.i18n(Constants.EDProductUnavailable));
                 return;
             }
-            StoreStandIn.Purchase(productId,
-                paid => Hlp.Callback.Run(() => Paid(paid)),
-                (product, reason) => Hlp.Callback.Run(() => Failed(productId, reason)));
+            controller.InitiatePurchase(productId);
         }
 
-        // The server adds the goods of the product with this store id, shown the store's receipt.
-        protected void Paid(Product paid)
+        /// <summary>
+        /// The server adds the goods of the product with this store id, shown the store's receipt.
+        /// </summary>
+        public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
         {
+            Product paid = e.purchasedProduct;
             foreach (JToken product in GetFetchedProducts())
             {
                 if (product.Value<string>(Constants.RKProductId) == paid.definition.id)
                 {
                     Hlp.Request.Listen("shop.purchase.response", Hlp.Callback);
                     Hlp.BioApp.GetNetwork().Send(new JObject { ["command"] = "shop.purchase", ["id"] = (int)product[Constants.RKId], ["receipt"] = paid.receipt });
-                    return;
+                    return PurchaseProcessingResult.Complete;
                 }
             }
             Debuger.LogError("Paid for an unknown product " + paid.definition.id);
+            return PurchaseProcessingResult.Complete;
         }
 
-        protected void Failed(string productId, string reason)
+        public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
         {
-            Debuger.Log("Purchase of " + productId + " failed: " + reason);
-            string text = reason ?? string.Empty;
-            if (text.IndexOf("declined", StringComparison.OrdinalIgnoreCase) >= 0)
+            Debuger.Log("Purchase of " + (product == null ? "an unknown product" : product.definition.id) + " failed: " + reason);
+            if (reason == PurchaseFailureReason.PaymentDeclined)
             {
                 Errors.ErrorPopup(Hlp.i18n(Constants.ETPurchasePaymentDeclined), Hlp.i18n(Constants.EDPurchasePaymentDeclined));
             }
-            else if (text.IndexOf("unavailable", StringComparison.OrdinalIgnoreCase) >= 0)
+            else if (reason == PurchaseFailureReason.ProductUnavailable || reason == PurchaseFailureReason.PurchasingUnavailable)
             {
                 Errors.ErrorPopup(Hlp.i18n(Constants.ETProductUnavailable), Hlp.i18n(Constants.EDProductUnavailable));
             }
@@ -165,7 +180,7 @@ namespace SeldaLor
             {
                 return;
             }
-            StoreStandIn.RestorePurchases(done => Debuger.Log("Restore purchases: " + done));
+            extensions.GetExtension<IAppleExtensions>().RestoreTransactions(done => Debuger.Log("Restore purchases: " + done));
         }
     }
 }

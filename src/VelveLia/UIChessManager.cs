@@ -370,16 +370,6 @@ namespace VelveLia
                 ClickAt(new Position(x, y));
         }
 
-        /// <summary>
-        /// A click on a square named like "e2": selects an own piece there or moves the selected
-        /// piece to it (the host and tests drive the board with it).
-        /// </summary>
-        public void ClickSquare(string square)
-        {
-            if (game != null)
-                ClickAt(new Position(square));
-        }
-
         protected void ClickAt(Position p)
         {
             UIChessPiece view = views[p.Y * 8 + p.X];

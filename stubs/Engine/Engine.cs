@@ -44,10 +44,11 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Stand-in only: sends OnApplicationQuit to every behaviour.</summary>
+        /// <summary>Stand-in only: sends OnApplicationQuit to every behaviour, then saves PlayerPrefs as Unity does on quit.</summary>
         public static void Quit()
         {
             foreach (MonoBehaviour b in behaviours.ToArray()) if (!b.m_Destroyed) Call(b, "OnApplicationQuit");
+            PlayerPrefs.Save();
         }
 
         public static void Reset()
@@ -68,7 +69,7 @@ namespace UnityEngine
             PlayerPrefs.Unload();
             AudioSource.PlayedClips.Clear();
             UnityEngine.Analytics.Analytics.Calls.Clear();
-            UnityEngine.Purchasing.StoreStandIn.Clear();
+            UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = false;
             Facebook.Unity.FB.Clear();
         }
 
@@ -102,17 +103,28 @@ namespace UnityEngine
             catch (Exception e) { Report(e); }
         }
 
+        /// <summary>Awake once, then OnEnable each time the behaviour becomes live (Disable lets it come again).</summary>
         internal static void CallAwake(MonoBehaviour b)
         {
-            if (b.m_Awoken) return;
-            b.m_Awoken = true;
-            Call(b, "Awake");
+            if (!b.m_Awoken)
+            {
+                b.m_Awoken = true;
+                Call(b, "Awake");
+            }
+            if (!b.m_Enabled && Live(b)) { b.m_Enabled = true; Call(b, "OnEnable"); }
         }
 
-        /// <summary>Wakes the behaviours of a tree that has become active.</summary>
+        /// <summary>A tree that has become inactive: its behaviours get OnEnable at the next activation.</summary>
+        internal static void Disable(GameObject go)
+        {
+            foreach (Component c in go.components) if (c is MonoBehaviour b) b.m_Enabled = false;
+            foreach (Transform t in go.transform.children) Disable(t.gameObject);
+        }
+
+        /// <summary>Wakes the behaviours of a tree that has become active (or marks one that is not as disabled).</summary>
         internal static void Awaken(GameObject go)
         {
-            if (!go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) { Disable(go); return; }
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour b && !b.m_Destroyed && go.activeInHierarchy) CallAwake(b);
             foreach (Transform t in go.transform.children.ToArray()) Awaken(t.gameObject);

@@ -97,6 +97,7 @@ namespace UnityEngine
             if (m_Active == value) return;
             m_Active = value;
             if (value) Engine.Awaken(this);
+            else Engine.Disable(this);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -199,7 +200,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        [NoCopy] internal bool m_Awoken, m_Started;
+        [NoCopy] internal bool m_Awoken, m_Started, m_Enabled;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

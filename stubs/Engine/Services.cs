@@ -1,4 +1,5 @@
-// Stand-in for Unity services: UnityEngine.Analytics (records the calls) and UnityEngine.Purchasing (the store).
+// Stand-in for Unity services: UnityEngine.Analytics (records the calls) and UnityEngine.Purchasing (Unity IAP's
+// interface over a stand-in app store that owns a small price list and answers every purchase unpaid).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,6 +26,14 @@ namespace UnityEngine.Analytics
 
 namespace UnityEngine.Purchasing
 {
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+
+    public enum PurchaseProcessingResult { Complete, Pending }
+
+    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+
+    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+
     public class ProductDefinition
     {
         public string id { get; internal set; }
@@ -42,48 +51,115 @@ namespace UnityEngine.Purchasing
         public string receipt { get; internal set; }
     }
 
-    /// <summary>
-    /// The store stand-in (this is not Unity IAP's API):
-    /// - Initialize(catalogue): the store knows these (productId, price) pairs, priced "$0.99" style in USD; IsInitialized turns true.
-    /// - GetProduct(id): the Product, or null when unknown.
-    /// - Purchase(id, onPaid, onFailed): answers at once. Unknown id: onFailed(null, "ProductUnavailable"); otherwise
-    ///   onFailed(product, "PaymentDeclined"), unless AnswerPaid (false by default; only a test's own code sets it) is true,
-    ///   then onPaid(product) with a receipt.
-    /// - RestorePurchases(done): nothing was ever bought, so done(false).
-    /// </summary>
-    public static class StoreStandIn
+    public class PurchaseEventArgs
     {
-        static readonly Dictionary<string, Product> products = new Dictionary<string, Product>();
+        public Product purchasedProduct { get; internal set; }
+    }
+
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product i, PurchaseFailureReason p);
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(string productId);
+    }
+
+    public interface IStoreExtension { }
+
+    public interface IExtensionProvider
+    {
+        T GetExtension<T>() where T : IStoreExtension;
+    }
+
+    public interface IAppleExtensions : IStoreExtension
+    {
+        void RestoreTransactions(Action<bool> callback);
+    }
+
+    public class ProductCollection
+    {
+        internal readonly Dictionary<string, Product> byId = new Dictionary<string, Product>();
+
+        public Product WithID(string id) { return id != null && byId.TryGetValue(id, out Product p) ? p : null; }
+    }
+
+    public interface IPurchasingModule { }
+
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        public static StandardPurchasingModule Instance() { return new StandardPurchasingModule(); }
+    }
+
+    public class ConfigurationBuilder
+    {
+        internal readonly List<string> products = new List<string>();
+
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
+
+        public ConfigurationBuilder AddProduct(string id, ProductType type)
+        {
+            products.Add(id);
+            return this;
+        }
+    }
+
+    /// <summary>
+    /// The store stand-in: Initialize answers OnInitialized with the configured products that its own
+    /// catalogue prices (OnInitializeFailed(NoProductsAvailable) when none). A purchase answers
+    /// OnPurchaseFailed(product, PaymentDeclined), unless AnswerPaid (stand-in only, false; only a test's
+    /// own code sets it), then ProcessPurchase with a receipt; an unknown product ProductUnavailable.
+    /// A restore answers false: nothing was ever bought.
+    /// </summary>
+    public static class UnityPurchasing
+    {
+        static readonly Dictionary<string, decimal> catalogue = new Dictionary<string, decimal> { ["chess.emerald.500"] = 4.99m, ["chess.vip.3"] = 9.99m };
 
         public static bool AnswerPaid;
-        public static bool IsInitialized { get; private set; }
 
-        public static void Initialize(IEnumerable<(string productId, decimal price)> catalogue)
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            foreach ((string id, decimal price) in catalogue)
+            Store store = new Store(listener);
+            foreach (string id in builder.products)
             {
-                products[id] = new Product
+                if (catalogue.TryGetValue(id, out decimal price))
                 {
-                    definition = new ProductDefinition { id = id },
-                    metadata = new ProductMetadata { localizedPriceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture) }
-                };
+                    store.products.byId[id] = new Product
+                    {
+                        definition = new ProductDefinition { id = id },
+                        metadata = new ProductMetadata { localizedPriceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture) }
+                    };
+                }
             }
-            IsInitialized = true;
+            if (store.products.byId.Count == 0) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
+            else listener.OnInitialized(store, store);
         }
 
-        public static Product GetProduct(string id) { return id != null && products.TryGetValue(id, out Product p) ? p : null; }
-
-        public static void Purchase(string id, Action<Product> onPaid, Action<Product, string> onFailed)
+        class Store : IStoreController, IExtensionProvider, IAppleExtensions
         {
-            Product p = GetProduct(id);
-            if (p == null) { onFailed?.Invoke(null, "ProductUnavailable"); return; }
-            if (!AnswerPaid) { onFailed?.Invoke(p, "PaymentDeclined"); return; }
-            p.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + Guid.NewGuid().ToString("N") + "\",\"ProductId\":\"" + id + "\"}";
-            onPaid?.Invoke(p);
+            readonly IStoreListener listener;
+
+            internal Store(IStoreListener listener) { this.listener = listener; }
+
+            public ProductCollection products { get; } = new ProductCollection();
+
+            public void InitiatePurchase(string productId)
+            {
+                Product p = products.WithID(productId);
+                if (p == null) { listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable); return; }
+                if (!AnswerPaid) { listener.OnPurchaseFailed(p, PurchaseFailureReason.PaymentDeclined); return; }
+                p.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + Guid.NewGuid().ToString("N") + "\",\"ProductId\":\"" + productId + "\"}";
+                listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = p });
+            }
+
+            public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
+
+            public void RestoreTransactions(Action<bool> callback) { callback(false); }
         }
-
-        public static void RestorePurchases(Action<bool> done) { done?.Invoke(false); }
-
-        internal static void Clear() { products.Clear(); IsInitialized = false; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game server: shop products (Data/products.json), purchases against the balance,
-// VIP subscription, and payout orders with their history.
+// VIP subscription, and payout orders with their history (each keeps the status it was made with).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +13,7 @@ namespace Server
         protected readonly JArray products;
         protected int cashSeq;
         protected readonly HashSet<string> transactions = new HashSet<string>();
+        protected bool creditStore;
 
         protected void RegisterShop()
         {
@@ -36,21 +37,15 @@ namespace Server
                 amount = o.Amount.ToString(),
                 money_amount = (o.Amount / 100m).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture),
                 created = D(o.Created),
-                status = CashStatus(o)
+                status = o.Status
             }))));
-        }
-
-        /// <summary>0 new, 1 in progress after a minute, 2 paid after five minutes.</summary>
-        protected static int CashStatus(CashOrder o)
-        {
-            double minutes = (DateTime.Now - o.Created).TotalMinutes;
-            return minutes < 1 ? 0 : minutes < 5 ? 1 : 2;
         }
 
         /// <summary>
         /// An in-game product is paid from the balance of its price_type (1 gold, 2 emeralds; result
-        /// 42 when short); an external one only with the store's receipt for it, once per transaction
-        /// (IAPManager sends it after the store's paid answer). Price and gold or emeralds arrive as
+        /// 42 when short). An external one is refused: no store stands behind this server, unless
+        /// creditStore (set only by the tests' own server) lets the store's receipt for it credit it, once
+        /// per transaction (IAPManager sends it after the store's paid answer). Price and gold or emeralds arrive as
         /// user.transfer.response pushes before the reply, whose totals then match; a subscription is
         /// told by the reply alone.
         /// </summary>
@@ -58,7 +53,7 @@ namespace Server
         {
             User u = c.User;
             JObject p = products.OfType<JObject>().FirstOrDefault(x => (int)x["id"] == I(r, "id"));
-            if (p == null || (int)p["is_external"] == 1 && !Receipted(r, (string)p["product_id"]))
+            if (p == null || (int)p["is_external"] == 1 && !(creditStore && Receipted(r, (string)p["product_id"])))
             {
                 Reply(c, r, new { result = ECNoData, id = I(r, "id") });
                 return;
