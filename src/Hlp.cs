@@ -141,6 +141,7 @@ internal class Hlp {
         else if (onError != null) {
             onError(www.error);
         }
+        www.Dispose();
     }
 
     public static int SelectIndex(List<Dropdown.OptionData> options, int id) {

@@ -38,7 +38,7 @@ public class PhotoPickerBridge
             {
                 _javaClass = new AndroidJavaClass("com.redgames.photopickplugin.PickerPlugin");
             }
-            _javaClass.CallStatic("init", "UnityPhotoPickerSDKPlugin", "http://game-server.example/api/upload");
+            _javaClass.CallStatic("init", "UnityPhotoPickerSDKPlugin", "https://game-server.example/api/upload");
         }
     }
 

@@ -36,19 +36,21 @@ public class ProAchieveModel : ModelConcrete {
     textCounter.text = cntUser.ToString() + "/" + cntMission.ToString();
     textTitle.text = Hlp.i18n(name);
 
-    // Integer division: 3/5 gives 0 and 5/5 gives 1, so the bar is only empty or full;
-    // mission_count of 0 throws.
-    progress.SetProgressValue(cntUser / cntMission);
+    // A mission_count of 0 shows an empty bar.
+    progress.SetProgressValue(cntMission > 0 ? (float)cntUser / cntMission : 0f);
     progress.HardDisable();
 
-    // Adds a new timer component on every call, so repopulating the same item stacks timers on
-    // textDate.
     AddMissionTimer(leftTime);
     DetermineBonus(bonusType, bonusAmount);
     webImageIcon.SetImage((string)model["image"]);
   }
 
   protected void AddMissionTimer(long timeLeft) {
+    // The timer of an earlier Populate of this item goes, so one timer writes textDate.
+    MissionSecondsTimer old = textDate.gameObject.GetComponent<MissionSecondsTimer>();
+    if (old != null) {
+      Destroy(old);
+    }
     MissionSecondsTimer timer = textDate.gameObject.AddComponent<MissionSecondsTimer>();
 
     timer.Init(this, timeLeft);

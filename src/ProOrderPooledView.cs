@@ -213,6 +213,7 @@ public class ProOrderPooledView : MonoBehaviour {
     public void Refresh(JObject data) {
         int currentStatus = (int) data["status"];
         if (status != currentStatus) {
+            status = currentStatus;
             switch (currentStatus) {
                 case 2:
                     Lock();

@@ -42,11 +42,11 @@ public class ProUserItemModel : ModelConcrete {
     JProperty modelId = model.Property("id");
     int fId = 0;
 
-    // id takes precedence over id_receiver; if neither exists, 0 is sent.
-    if (modelId != null) {
-      fId = (int)modelId.Value;
-    } else if (friendId != null) {
+    // id_receiver (the user of a dialogue row) takes precedence over id; if neither exists, 0 is sent.
+    if (friendId != null) {
       fId = (int)friendId.Value;
+    } else if (modelId != null) {
+      fId = (int)modelId.Value;
     }
 
     if (isFriend == 1) {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using Fenrelio;
@@ -62,7 +63,7 @@ public class CoreRulesTests
     }
 
     [Fact]
-    public void TcpParsesTwoFramesInOneReadAndOneFrameOverTwoReads()
+    public void TcpParsesFramesSplitAnywhereAndGoesOnWithoutAReceiver()
     {
         var tcp = new TCP();
         var got = new List<string>();
@@ -83,6 +84,19 @@ public class CoreRulesTests
         Assert.Empty(got);
         parse.Invoke(tcp, new object[] { second.Length, second });
         Assert.Equal("{\"n\":333}", Assert.Single(got));
+
+        got.Clear();
+        byte[] d = a.Concat(c[..2]).ToArray();
+        parse.Invoke(tcp, new object[] { d.Length, d });
+        parse.Invoke(tcp, new object[] { c.Length - 2, c[2..] });
+        Assert.Equal(new[] { "{\"n\":1}", "{\"n\":333}" }, got);
+
+        got.Clear();
+        tcp.SetReceiver();
+        parse.Invoke(tcp, new object[] { a.Length, a });
+        tcp.SetReceiver(m => { got.Add(Encoding.UTF8.GetString(m)); return true; });
+        parse.Invoke(tcp, new object[] { b.Length, b });
+        Assert.Equal("{\"n\":22}", Assert.Single(got));
     }
 
     [Fact]

@@ -117,6 +117,35 @@ namespace Tests
             Assert.False(open("u109"));
             push("chess.orders.response", new[] { 101, 102, 104, 105, 106, 107, 108 }, OSNew);
             Assert.Equal("u101,u102,u104,u105,u106,u107,u108", shown());
+
+            ProOrderPooledView row = J06LobbyTests.Rows(lobby.orderList).First(r => r.uiUsername.text == "u104");
+            float x = row.GetComponent<RectTransform>().anchoredPosition.x;
+            JObject gone = new JObject { ["id"] = 104, ["status"] = OSDeleted };
+            row.Refresh(gone);
+            Frames(5);
+            row.Refresh(gone);
+            Frames(60);
+            Assert.Equal(x, row.GetComponent<RectTransform>().anchoredPosition.x);
+        }
+
+        [Fact]
+        public void OrderRowReplacedAfterItsSlideAndRemovedAfterAReplace()
+        {
+            Start();
+            ProOrderView view = new GameObject("order").AddComponent<ProOrderView>();
+            System.Func<Component, Component> fill = null;
+            fill = c =>
+            {
+                foreach (System.Reflection.FieldInfo f in c.GetType().GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
+                    f.SetValue(c, fill(new GameObject(f.Name).AddComponent(f.FieldType)));
+                return c;
+            };
+            fill(view);
+            view.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 50);
+            view.ReplaceOrder(new JObject { ["id"] = 7, ["status"] = OSBlocked, ["username"] = "u7", ["rating"] = "1200", ["min_time"] = 5, ["bet"] = "10", ["bet_type"] = MTGold, ["reputation"] = 100 });
+            view.ClickOnClose();
+            Until(() => view == null);
+            Assert.Equal(("u7", false), (view.uiUsername.text, view.btnPlay.interactable));
         }
 
         [Fact]

@@ -45,6 +45,12 @@ namespace Tests
             selling.inputAccountData.text = "4111";
             selling.OnClickSubmit();
             Until(() => Flashed(Tr("id.str.accepted")) && Hlp.Session.GetDiamondCount() == 0);
+            selling.inputContactName.text = "Sam";
+            selling.inputCount.text = "300";
+            selling.OnClickSubmit();
+            Assert.Equal(Tr(EDBadBalance), Popup());
+            Assert.Equal("Sam 300", selling.inputContactName.text + " " + selling.inputCount.text);
+            CloseTop();
             CloseTop();
             general.OpenWindow(IWSelling);
             Until(() => Open(IWSelling));

@@ -45,6 +45,12 @@ namespace Tests
             board.InitGame(2, 2, cells);
             Frames(1);
             Assert.Equal((7, 7), drawn(view(PieceColor.White, PieceType.Rook)));
+
+            ChessGame game = new ChessGame();
+            game.InitBoard(1, 1, cells);
+            (cells[0], cells[8], cells[1]) = (0, 12, 11);
+            game.InitBoard(1, 1, cells);
+            Assert.Equal((PieceType.Rook, PieceType.Pawn, 5), (game.GetPiece(0, 1).GetPieceType(), game.GetPiece(1, 0).GetPieceType(), game.GetBoard().Cast<BoardPosition>().Count(p => p.GetPiece() != null)));
         }
     }
 }

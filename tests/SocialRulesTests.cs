@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using Host;
 using Newtonsoft.Json.Linq;
 using SeldaLor;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static SeldaLor.Constants;
 using static Tests.Game;
@@ -81,7 +83,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DialogueRowTogglesFriendByReceiverId()
+        public void DialogueRowTogglesFriendByReceiverIdAndShowsTheLastAvatarAsked()
         {
             Start();
             Register(1, "t");
@@ -91,7 +93,7 @@ namespace Tests
             Hlp.Scene.OpenWindow(IWPrivateMessages);
             ProUserDialogueMessageItemModel row = UnityEngine.Object.Instantiate(Window<PrivateMessagesWindowController>(IWPrivateMessages).tabLists[0].listView.prefabItem)
                 .GetComponentInChildren<ProUserDialogueMessageItemModel>();
-            row.Populate(JObject.FromObject(new { id_receiver = t0, cnt_new = 0, message = "m", avatar = "", username = "t0", rating = "1200", is_friend = 0 }));
+            row.Populate(JObject.FromObject(new { id = t0 + 1000, id_receiver = t0, cnt_new = 0, message = "m", avatar = "", username = "t0", rating = "1200", is_friend = 0 }));
             Func<string> friends = () => { string s = null; Edit(u => u.Username == "tia", (u, i) => s = string.Join(",", u.Friends)); return s; };
             row.OnClickAppendButton();
             Assert.True(Flashed(Tr("id.str.friend.added")));
@@ -100,6 +102,17 @@ namespace Tests
             Assert.True(Flashed(Tr("id.str.friend.removed")));
             Assert.Equal(0f, row.imageAppendBtn.transform.localRotation.eulerAngles.z, 1);
             Until(() => friends() == "");
+
+            byte[] png = new byte[24];
+            "\u0089PNG\r\n\u001a\n\0\0\0\rIHDR".Select(c => (byte)c).ToArray().CopyTo(png, 0);
+            (png[19], png[23]) = (2, 2);
+            string first = (string)JObject.Parse(new HttpClient().PostAsync("https://game-server.example/api/upload", new ByteArrayContent(png)).Result.Content.ReadAsStringAsync().Result)["data"];
+            string last = Server.GameServer.Api + "/img/avatars/last.png";
+            row.avatar.SetImage(first);
+            row.avatar.SetImage(last);
+            Until(() => Hlp.Cache.WebImageExists(last));
+            Frames(30);
+            Assert.Equal((1f, 1f), (Hlp.Cache.GetWebImage(last).rect.width, row.avatar.GetComponent<Image>().sprite.rect.width));
         }
 
         [Fact]

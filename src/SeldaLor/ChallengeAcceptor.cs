@@ -27,12 +27,10 @@ namespace SeldaLor
             progressGameObject.SetActive(true);
         }
 
-        /// <summary>
-        /// Only the colour is reset; the accepted flag keeps its last value.
-        /// </summary>
         public void ResetGame()
         {
             imageCheck.color = colorNeutral;
+            accepted = false;
         }
 
         public void AcceptGame()

@@ -165,10 +165,13 @@ namespace SeldaLor
             {
                 for ( int row = 0; row < this.board.GetLength( 1 ); ++row )
                 {
-                    // Clearing only the squares leaves each piece's status and position link as
-                    // they were.
                     this.board[column, row].Clear();
                 }
+            }
+            // Every piece goes back to the pool, so the setup that follows can take it again.
+            foreach (Piece piece in this.pieces)
+            {
+                piece.Dead();
             }
         }
 

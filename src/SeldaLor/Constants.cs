@@ -432,12 +432,12 @@ namespace SeldaLor
         // constants/url
         public const string HostName = "api-host.example";
 
-        public const string URLLocales = "http://api-host.example/api/locales";
-        public const string URLCountries = "http://api-host.example/api/countries";
-        public const string URLTranslation = "http://api-host.example/api/strings";
-        public const string URLPurchaseValidation = "http://api-host.example/api/purchase";
-        public const string URLOAuth = "http://api-host.example/api/oauth";
-        public const string URLUpload = "http://api-host.example/api/upload";
+        public const string URLLocales = "https://api-host.example/api/locales";
+        public const string URLCountries = "https://api-host.example/api/countries";
+        public const string URLTranslation = "https://api-host.example/api/strings";
+        public const string URLPurchaseValidation = "https://api-host.example/api/purchase";
+        public const string URLOAuth = "https://api-host.example/api/oauth";
+        public const string URLUpload = "https://api-host.example/api/upload";
 
         // constants/user_pref_names
         public const string UPLastUsername = "lastUsername";

@@ -204,7 +204,7 @@ namespace SeldaLor
         private void VKLoginOnServer(string token)
         {
             IEventListener loginListener = this;
-            Hlp.Json("http://game-server.example/api/oauth?platform=vkontakte&token=" + token,
+            Hlp.Json("https://game-server.example/api/oauth?platform=vkontakte&token=" + Uri.EscapeDataString(token),
                      delegate (JObject response)
                      {
                          if (Errors.Detect(response) == 0)
@@ -221,7 +221,7 @@ namespace SeldaLor
 
             IEventListener loginListener = this;
 
-            Hlp.Json("http://game-server.example/api/oauth?platform=facebook&token=" + token, delegate (JObject response)
+            Hlp.Json("https://game-server.example/api/oauth?platform=facebook&token=" + Uri.EscapeDataString(token), delegate (JObject response)
                 {
                     if (Errors.Detect(response) == 0)
                     {

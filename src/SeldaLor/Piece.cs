@@ -52,8 +52,8 @@ namespace SeldaLor
         public void SetPosition( BoardPosition boardPosition )
         {
             // The old square is cleared before the new one is taken, so the piece is never on two
-            // squares at once.
-            if ( this.boardPosition != null )
+            // squares at once; a square another piece has taken since is left to it.
+            if ( this.boardPosition != null && this.boardPosition.GetPiece() == this )
             {
                 this.boardPosition.Clear();
             }

@@ -15,6 +15,11 @@ namespace SeldaLor
 
         public void Populate(string title, string message, Action action = null)
         {
+            // The action of an earlier Populate that was never clicked goes first.
+            if (actionClick != null)
+            {
+                btnClose.onClick.RemoveListener(actionClick);
+            }
             if (action != null)
             {
                 actionClick = delegate { ClickCallback(action); };

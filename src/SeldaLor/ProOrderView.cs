@@ -114,11 +114,13 @@ namespace SeldaLor
                         .ZKanchoredPositionTo(target, 1.2f)
                         .setEaseType(EaseType.BackInOut)
                         .setLoops(LoopType.PingPong, 1, 0.5f)
+                        .setContext(this)
                         .setLoopCompletionHandler(delegate (ITween<Vector2> tween) {
                             ProOrderView pooledView = (ProOrderView) tween.context;
                             if (pooledView != null) {
-                                pooledView.RealReplaceOrder(item);
+                                // Unblocked before the new data, which blocks Play again for status 2.
                                 pooledView.UnblockOrder();
+                                pooledView.RealReplaceOrder(item);
                             }
                             return;
                         });
@@ -142,8 +144,8 @@ namespace SeldaLor
         }
 
         /// <summary>
-        /// Idempotent: the isRemoved flag makes later calls return at once, even if the first one
-        /// could not start its tween.
+        /// Idempotent: the isRemoved flag makes later calls return at once. During a replace
+        /// animation the row is removed when that animation ends.
         /// </summary>
         public void RemoveOrder()
         {
@@ -170,6 +172,10 @@ namespace SeldaLor
                         .setCompletionHandler(RealRemove)
                         .setEaseType(EaseType.BackIn);
                 anchoredPositionTween.start();
+            }
+            else if (anchoredPositionTween != null)
+            {
+                anchoredPositionTween.setCompletionHandler(RealRemove);
             }
         }
 

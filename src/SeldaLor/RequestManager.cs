@@ -411,6 +411,9 @@ namespace SeldaLor {
         }
 
         public IEnumerator DownloadWebImage(string url, IDownloadableSprite webImage) {
+            if (webImage == null) {
+                yield break;
+            }
             WWW www = new WWW(url);
 
             yield return www;
@@ -448,6 +451,7 @@ namespace SeldaLor {
                     Debug.LogWarning("RequestManager: " + e.Message);
                 }
             }
+            www.Dispose();
         }
     }
 

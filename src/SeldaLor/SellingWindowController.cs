@@ -18,12 +18,15 @@ namespace SeldaLor
         public void Init()
         {
             Hlp.Analytic.TriggerEventPayoutOpen();
-            // The field is prefilled only with a positive balance; with zero or less it keeps
-            // whatever it held before.
+            // The field is prefilled only with a positive balance; with zero or less it is empty.
             int diamonds = Hlp.Session.GetDiamondCount();
             if(diamonds > 0)
             {
                 this.inputCount.text = diamonds.ToString();
+            }
+            else
+            {
+                this.inputCount.text = string.Empty;
             }
         }
 
@@ -55,9 +58,8 @@ namespace SeldaLor
         // Реагирует на ответ сервера после создания заявки в Backoffice на вывод средств
         public void Receive(string action, JObject args)
         {
-            // Any response with this action clears the form, because the args are not checked for
-            // errors here.
-            if (action.Equals("cash.order.response"))
+            // Only an accepted order clears the form; a refused one shows its error.
+            if (action.Equals("cash.order.response") && Errors.Detect(args) == 0)
             {
                 Hlp.Callback.Run(this.EventAccepted);
             }

@@ -36,12 +36,12 @@ namespace SeldaLor
 
             // Only the main popup is shown; the board and figure popups are hidden.
             this.Activator(true, false, false);
-            // Setting isOn can fire the toggles' change events, which would call the OnToggle
-            // handlers and send the option to the server again.
-            this.toggleSound.isOn = Hlp.Session.IsOptSoundEnabled();
-            this.togglePromotion.isOn = Hlp.Session.IsPromotionToQueenEnabled();
-            this.toggleMoveClick.isOn = Hlp.Session.IsOptClickEnabled();
-            this.toggleMoveDragAndDrop.isOn = Hlp.Session.IsDragAndDropEnabled();
+            // Set without the toggles' change events, which would call the OnToggle handlers and
+            // send the option to the server again.
+            this.toggleSound.SetIsOnWithoutNotify(Hlp.Session.IsOptSoundEnabled());
+            this.togglePromotion.SetIsOnWithoutNotify(Hlp.Session.IsPromotionToQueenEnabled());
+            this.toggleMoveClick.SetIsOnWithoutNotify(Hlp.Session.IsOptClickEnabled());
+            this.toggleMoveDragAndDrop.SetIsOnWithoutNotify(Hlp.Session.IsDragAndDropEnabled());
 
             Hlp.Scene.ClearChilds(this.imageBoards.gameObject);
             // This draws a 2x2 board preview in the two colors of the current theme without any

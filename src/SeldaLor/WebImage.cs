@@ -14,6 +14,7 @@ namespace SeldaLor
         public bool isNativeSize = true;
         protected Image img;
         protected string url;
+        protected Coroutine download;
 
         public void SetImage(string url)
         {
@@ -24,6 +25,11 @@ namespace SeldaLor
             currentImage.sprite = Hlp.Sprite(SpriteName.IconNoPhoto);
 
             this.url = url;
+            // A download still running for an earlier url stops, so its picture never lands here.
+            if (download != null)
+            {
+                Hlp.Request.StopCoroutine(download);
+            }
             // A cached sprite is applied at once, with no coroutine.
             if (Hlp.Cache.WebImageExists(url))
             {
@@ -32,7 +38,7 @@ namespace SeldaLor
             }
             else
             {
-                Hlp.Request.StartCoroutine(Hlp.Request.DownloadWebImage(url, this));
+                download = Hlp.Request.StartCoroutine(Hlp.Request.DownloadWebImage(url, this));
             }
         }
 
@@ -40,7 +46,7 @@ namespace SeldaLor
         {
 
             // Avatar deleted - exit of method!
-            if (gameObject == null)
+            if (this == null)
             {
                 return;
             }

@@ -206,14 +206,20 @@ namespace SeldaLor {
         // clear all windows in prefab cache
         public void ClearCaches()
         {
-            for (int i = 0; i < cachedWindows.Count; i++)
+            if (cachedWindows != null)
             {
-                GameObject window = cachedWindows[i];
-                Destroy(window);
+                for (int i = 0; i < cachedWindows.Count; i++)
+                {
+                    GameObject window = cachedWindows[i];
+                    Destroy(window);
+                }
+                cachedWindows.Clear();
+                cachedWindowEntities.Clear();
             }
-            cachedWindows.Clear();
-            cachedWindowEntities.Clear();
-            history.Clear();
+            if (history != null)
+            {
+                history.Clear();
+            }
         }
     }
 }

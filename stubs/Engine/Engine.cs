@@ -358,7 +358,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET on a background task; yield it in a coroutine to wait until it has finished.</summary>
-    public class WWW : IEnumerator
+    public class WWW : IEnumerator, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         volatile bool finished;
@@ -389,5 +389,6 @@ namespace UnityEngine
         public byte[] bytes { get { return finished ? data : new byte[0]; } }
         public string text { get { return finished ? System.Text.Encoding.UTF8.GetString(data) : ""; } }
         public Texture2D texture { get { return Texture2D.FromImage(bytes); } }
+        public void Dispose() { data = new byte[0]; }
     }
 }

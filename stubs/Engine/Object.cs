@@ -216,6 +216,8 @@ namespace UnityEngine
             return co;
         }
 
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+
     }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>

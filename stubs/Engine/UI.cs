@@ -73,6 +73,8 @@ namespace UnityEngine.UI
             get { return m_IsOn; }
             set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
         }
+
+        public void SetIsOnWithoutNotify(bool value) { m_IsOn = value; }
     }
 
     public class InputField : Selectable

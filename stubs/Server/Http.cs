@@ -1,11 +1,16 @@
 // Stand-in for the game server: its web API on HTTP (locales, translations, countries, OAuth uid,
-// avatar upload) and the images behind every URL it hands out (a 1x1 PNG unless uploaded).
+// avatar upload) and the images behind every URL it hands out (a 1x1 PNG unless uploaded); HTTPS
+// on 443 with the certificate of the README's one-time setting, passed on to the same handlers.
+// Tokens and uploads are taken over HTTPS only.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
@@ -20,6 +25,11 @@ namespace Server
         protected readonly JArray countries;
         protected readonly ConcurrentDictionary<string, byte[]> uploads = new ConcurrentDictionary<string, byte[]>();
         protected HttpListener http;
+        public const int HttpsPort = 443;
+        public const string CertFile = "/usr/local/share/ca-certificates/game-server.crt", KeyFile = "/etc/ssl/private/game-server.key";
+        protected TcpListener https;
+        // The local ports of the connections that PassOn opens to the HTTP port.
+        protected readonly ConcurrentDictionary<int, bool> passed = new ConcurrentDictionary<int, bool>();
         protected int uploadSeq;
 
         protected void StartHttp()
@@ -42,6 +52,52 @@ namespace Server
                     }
                 }
             }) { IsBackground = true }.Start();
+
+            X509Certificate2 certificate = X509Certificate2.CreateFromPemFile(CertFile, KeyFile);
+            https = new TcpListener(IPAddress.Loopback, HttpsPort);
+            https.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            https.Start();
+            new Thread(() =>
+            {
+                while (running)
+                {
+                    try
+                    {
+                        TcpClient outer = https.AcceptTcpClient();
+                        new Thread(() => PassOn(outer, certificate)) { IsBackground = true }.Start();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Ends the TLS of one connection and passes its bytes both ways to the HTTP port.</summary>
+        protected void PassOn(TcpClient outer, X509Certificate2 certificate)
+        {
+            try
+            {
+                using (outer)
+                using (SslStream tls = new SslStream(outer.GetStream()))
+                using (TcpClient inner = new TcpClient(IPAddress.Loopback.ToString(), httpPort))
+                {
+                    tls.AuthenticateAsServer(certificate);
+                    passed[((IPEndPoint)inner.Client.LocalEndPoint).Port] = true;
+                    NetworkStream plain = inner.GetStream();
+                    tls.CopyToAsync(plain).ContinueWith(_ => inner.Client.Shutdown(SocketShutdown.Send));
+                    plain.CopyTo(tls);
+                    passed.TryRemove(((IPEndPoint)inner.Client.LocalEndPoint).Port, out _);
+                }
+            }
+            catch (Exception e)
+            {
+                if (Verbose)
+                {
+                    Console.WriteLine("[server] https: " + e.GetBaseException().Message);
+                }
+            }
         }
 
         protected void StopHttp()
@@ -49,6 +105,7 @@ namespace Server
             try
             {
                 http?.Close();
+                https?.Stop();
             }
             catch (ObjectDisposedException)
             {
@@ -77,6 +134,11 @@ namespace Server
                 else if (path == "/api/countries")
                 {
                     Json(ctx, new { data = countries.Select(x => new { id = (int)x["id"], title = (string)x["title"] }) });
+                }
+                else if ((path == "/api/oauth" || path == "/api/upload") && !passed.ContainsKey(ctx.Request.RemoteEndPoint.Port))
+                {
+                    ctx.Response.StatusCode = 403;
+                    Json(ctx, new { result = 6 });
                 }
                 else if (path == "/api/oauth")
                 {

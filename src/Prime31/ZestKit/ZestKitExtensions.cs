@@ -4,41 +4,26 @@ using UnityEngine.UI;
 namespace Prime31.ZestKit
 {
     /// <summary>
-    /// Tweens of common component values. Each tween's context is the game's own behaviour on the
-    /// target's GameObject (e.g. the ProOrderView whose row slides), or the component itself when
-    /// there is none, so completion handlers can find the object that started them.
+    /// Tweens of common component values.
     /// </summary>
     public static class ZestKitExtensions
     {
         public static ITween<Vector2> ZKanchoredPositionTo(this RectTransform self, Vector2 to, float duration)
         {
             PropertyTarget<Vector2> target = new PropertyTarget<Vector2>(self, () => self.anchoredPosition, v => self.anchoredPosition = v);
-            return new Tween<Vector2>(target, to, duration, LerpVector2).setContext(Owner(self));
+            return new Tween<Vector2>(target, to, duration, LerpVector2);
         }
 
         public static ITween<Vector3> ZKlocalScaleTo(this Transform self, Vector3 to, float duration)
         {
             PropertyTarget<Vector3> target = new PropertyTarget<Vector3>(self, () => self.localScale, v => self.localScale = v);
-            return new Tween<Vector3>(target, to, duration, LerpVector3).setContext(Owner(self));
+            return new Tween<Vector3>(target, to, duration, LerpVector3);
         }
 
         public static ITween<float> ZKfillAmountTo(this Image self, float to, float duration)
         {
             PropertyTarget<float> target = new PropertyTarget<float>(self, () => self.fillAmount, v => self.fillAmount = v);
-            return new Tween<float>(target, to, duration, LerpFloat).setContext(Owner(self));
-        }
-
-        // The first behaviour on the object whose class is not the engine's own.
-        private static object Owner(Component self)
-        {
-            foreach (MonoBehaviour behaviour in self.GetComponents<MonoBehaviour>())
-            {
-                if (behaviour.GetType().Assembly != typeof(MonoBehaviour).Assembly)
-                {
-                    return behaviour;
-                }
-            }
-            return self;
+            return new Tween<float>(target, to, duration, LerpFloat);
         }
 
         private static float LerpFloat(float a, float b, float t)

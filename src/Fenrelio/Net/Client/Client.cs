@@ -45,6 +45,8 @@ namespace Fenrelio.Net.Client
         int transmissionPointer = 0;
 
         byte[] transmissionData = null;
+        // The bytes of a length marker that a read ended inside of, kept until the rest arrives
+        byte[] transmissionMarker = new byte[0];
 
         public TCP()
         {
@@ -59,6 +61,14 @@ namespace Fenrelio.Net.Client
         {
             if (!transmissionState)
             {
+                bytes = transmissionMarker.Concat(bytes.Take(packetSize)).ToArray();
+                packetSize = bytes.Length;
+                if (packetSize < transmissionMarkerSize)
+                {
+                    transmissionMarker = bytes;
+                    return;
+                }
+                transmissionMarker = new byte[0];
                 bytes = StartTransmission(bytes);
                 packetSize -= transmissionMarkerSize;
             }
@@ -71,7 +81,10 @@ namespace Fenrelio.Net.Client
 
             if (transmissionPointer >= transmissionSize)
             {
-                dataCallback(transmissionData);
+                if (dataCallback != null)
+                {
+                    dataCallback(transmissionData);
+                }
                 ResetTransmission();
 
                 if (packetSize > copyNow)
@@ -100,12 +113,15 @@ namespace Fenrelio.Net.Client
             transmissionData = null;
             transmissionSize = 0;
             transmissionPointer = 0;
+            transmissionMarker = new byte[0];
         }
 
         public void Connect()
         {
             ResetTransmission();
             connected = false;
+            // The socket of the last connection, or of a failed attempt, is released first
+            Disconnect();
             try
             {
                 var hostEntry = Dns.GetHostEntry(Config.HOST);
@@ -145,7 +161,7 @@ namespace Fenrelio.Net.Client
         }
         public void Disconnect()
         {
-            if (client != null && client.Connected)
+            if (client != null)
             {
                 client.Close();
             }
@@ -179,11 +195,11 @@ namespace Fenrelio.Net.Client
         {
             try
             {
-                connected = true;
                 //Вытаскиваем сокет, если подключение произошло успешно
                 client = (Socket)asyncResult.AsyncState;
                 //Завершаем подключение
                 client.EndConnect(asyncResult);
+                connected = true;
                 LogDog("Connected to: " + client.RemoteEndPoint.ToString());
 
                 //Начитаем слушать сервер асинхронно
@@ -340,8 +356,20 @@ namespace Fenrelio.Net.Client
         {
             /********  Входящие данные  ********/
             //Вытаскиваем полученые данные
-            byte[] data = connection.EndReceive(asyncResult, ref receiverEndPoint);
-            dataCallback(data);
+            byte[] data;
+            try
+            {
+                data = connection.EndReceive(asyncResult, ref receiverEndPoint);
+            }
+            catch (ObjectDisposedException)
+            {
+                // Disconnect closed the client while this receive was pending
+                return;
+            }
+            if (dataCallback != null)
+            {
+                dataCallback(data);
+            }
 
             //Устанавливаем слушатель
             connection.BeginReceive(new AsyncCallback(Receiver), null);
