@@ -54,6 +54,7 @@ namespace Tests
             Assert.True(session.IsOptSoundEnabled() && session.IsPromotionToQueenEnabled());
             Assert.False(session.IsDragAndDropEnabled());
             Assert.True(session.IsOptClickEnabled());
+            Frame(); // the prefs are written on the main thread (SavePrefInt)
             Engine.Quit();
             Engine.Reset();
             Assert.Equal(2, PlayerPrefs.GetInt("theme_board")); // read back from prefs.json, saved on quit

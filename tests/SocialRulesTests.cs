@@ -106,7 +106,8 @@ namespace Tests
             byte[] png = new byte[24];
             "\u0089PNG\r\n\u001a\n\0\0\0\rIHDR".Select(c => (byte)c).ToArray().CopyTo(png, 0);
             (png[19], png[23]) = (2, 2);
-            string first = (string)JObject.Parse(new HttpClient().PostAsync("https://game-server.example/api/upload", new ByteArrayContent(png)).Result.Content.ReadAsStringAsync().Result)["data"];
+            HttpResponseMessage upload = new HttpClient().Send(new HttpRequestMessage(HttpMethod.Post, "https://game-server.example/api/upload") { Content = new ByteArrayContent(png) });
+            string first = (string)JObject.Parse(new System.IO.StreamReader(upload.Content.ReadAsStream()).ReadToEnd())["data"];
             string last = Server.GameServer.Api + "/img/avatars/last.png";
             row.avatar.SetImage(first);
             row.avatar.SetImage(last);

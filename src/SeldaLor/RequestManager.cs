@@ -411,9 +411,6 @@ namespace SeldaLor {
         }
 
         public IEnumerator DownloadWebImage(string url, IDownloadableSprite webImage) {
-            if (webImage == null) {
-                yield break;
-            }
             WWW www = new WWW(url);
 
             yield return www;
@@ -421,8 +418,8 @@ namespace SeldaLor {
             if (string.IsNullOrEmpty(www.error) && www.texture != null) {
                 Sprite sprite = new Sprite();
 
-                float spriteHeight = webImage.GetSpriteHeight();
-                float spriteWidth = webImage.GetSpriteWidth();
+                float spriteHeight = webImage != null ? webImage.GetSpriteHeight() : 0;
+                float spriteWidth = webImage != null ? webImage.GetSpriteWidth() : 0;
 
                 if (spriteHeight == 0 || spriteWidth == 0) {
                     spriteHeight = www.texture.height;

@@ -105,8 +105,7 @@ namespace Server
         }
 
         /// <summary>
-        /// Sends frames one by one with a short pause, so the client (1024-byte reads that must not
-        /// split a length prefix) gets small bursts.
+        /// Sends the frames in order as they are queued.
         /// </summary>
         protected void Write()
         {
@@ -115,7 +114,6 @@ namespace Server
                 foreach (byte[] frame in outbox.GetConsumingEnumerable())
                 {
                     stream.Write(frame, 0, frame.Length);
-                    Thread.Sleep(10);
                 }
             }
             catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is SocketException)

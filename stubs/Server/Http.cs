@@ -83,12 +83,19 @@ namespace Server
                 using (SslStream tls = new SslStream(outer.GetStream()))
                 using (TcpClient inner = new TcpClient(IPAddress.Loopback.ToString(), httpPort))
                 {
-                    tls.AuthenticateAsServer(certificate);
-                    passed[((IPEndPoint)inner.Client.LocalEndPoint).Port] = true;
-                    NetworkStream plain = inner.GetStream();
-                    tls.CopyToAsync(plain).ContinueWith(_ => inner.Client.Shutdown(SocketShutdown.Send));
-                    plain.CopyTo(tls);
-                    passed.TryRemove(((IPEndPoint)inner.Client.LocalEndPoint).Port, out _);
+                    int port = ((IPEndPoint)inner.Client.LocalEndPoint).Port;
+                    try
+                    {
+                        tls.AuthenticateAsServer(certificate);
+                        passed[port] = true;
+                        NetworkStream plain = inner.GetStream();
+                        tls.CopyToAsync(plain).ContinueWith(_ => inner.Client.Shutdown(SocketShutdown.Send));
+                        plain.CopyTo(tls);
+                    }
+                    finally
+                    {
+                        passed.TryRemove(port, out _);
+                    }
                 }
             }
             catch (Exception e)
