@@ -36,9 +36,9 @@ public class IngameUserBar : MonoBehaviour
         TimeSpan span = TimeSpan.FromSeconds(time);
         // Worked example: 125 seconds gives 2 and 5, shown as "02:05". Minutes are not capped at
         // 59, so 3600 seconds shows "60:00".
-        int _min = Mathf.FloorToInt((float)(span.TotalSeconds / 60));
-        int _sec = Mathf.FloorToInt((float)(span.TotalSeconds % 60));
-        timer.text = _min.ToString().PadLeft(2, '0') + ":" + _sec.ToString().PadLeft(2, '0');
+        int minutes = Mathf.FloorToInt((float)(span.TotalSeconds / 60));
+        int seconds = Mathf.FloorToInt((float)(span.TotalSeconds % 60));
+        timer.text = minutes.ToString().PadLeft(2, '0') + ":" + seconds.ToString().PadLeft(2, '0');
     }
 
     private void Update()

@@ -124,7 +124,6 @@ public class ProAnalyzeView : MonoBehaviour
     {
         if (value == 0 || total == 0)
             return 0;
-        float v = (float)value / (float)total;
-        return v;
+        return (float)value / total;
     }
 }

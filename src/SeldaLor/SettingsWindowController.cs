@@ -31,8 +31,8 @@ namespace SeldaLor
         public void ShowMain()
         {
             // The figure theme index is read once and used for the preview pieces below.
-            int i_index = Hlp.Session.GetFiguresTheme();
-            Color[] i_colors = Hlp.Colors.GetBoardTheme(Hlp.Session.GetBoardTheme());
+            int figuresTheme = Hlp.Session.GetFiguresTheme();
+            Color[] boardColors = Hlp.Colors.GetBoardTheme(Hlp.Session.GetBoardTheme());
 
             // Only the main popup is shown; the board and figure popups are hidden.
             this.Activator(true, false, false);
@@ -46,10 +46,10 @@ namespace SeldaLor
             Hlp.Scene.ClearChilds(this.imageBoards.gameObject);
             // This draws a 2x2 board preview in the two colors of the current theme without any
             // pieces.
-            VelveLia.UIChessUtils.FillBoard(this.imageBoards.gameObject, 2, 2, i_colors[0], i_colors[1], null, null);
+            VelveLia.UIChessUtils.FillBoard(this.imageBoards.gameObject, 2, 2, boardColors[0], boardColors[1], null, null);
             // The figure preview is a 2x2 board with the white and black king and queen in the
             // current themes.
-            this.InitBoard(this.imageFigures.gameObject, 2, 2, Hlp.Session.GetBoardTheme(), i_index, new char[] { 'K', 'Q', 'k', 'q'});
+            this.InitBoard(this.imageFigures.gameObject, 2, 2, Hlp.Session.GetBoardTheme(), figuresTheme, new char[] { 'K', 'Q', 'k', 'q'});
         }
 
         // Обработчик клика на кнопку "Доски"

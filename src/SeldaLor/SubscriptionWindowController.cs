@@ -44,13 +44,13 @@ namespace SeldaLor
             for(int i = 0; i < bets.Count; i++)
             {
                 JObject row = (JObject)bets[i];
-                int n_bet = (int)row["bet"];
+                int bet = (int)row["bet"];
                 // The win is twice the bet minus the fee; for example bet 100 with fee 10 gives
                 // 190.
-                int n_win = (n_bet * 2) - (int)row["fee"];
+                int win = (bet * 2) - (int)row["fee"];
                 // The same formula with fee_vip; for example bet 100 with fee_vip 5 gives 195.
-                int n_win_vip = (n_bet * 2) - (int)row["fee_vip"];
-                this.tableBetsSimple.AddRow(new string[] { n_bet.ToString(), n_win.ToString(), n_win_vip.ToString() });
+                int winVip = (bet * 2) - (int)row["fee_vip"];
+                this.tableBetsSimple.AddRow(new string[] { bet.ToString(), win.ToString(), winVip.ToString() });
             }
 
             this.tableBetsSubscriber.Clear();

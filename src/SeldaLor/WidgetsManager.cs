@@ -61,8 +61,7 @@ namespace SeldaLor {
 
         public Widget GetWidget(GameObject widget)
         {
-            Widget entity = widget.GetComponent<Widget>();
-            return entity;
+            return widget.GetComponent<Widget>();
         }
     }
 }

@@ -124,14 +124,12 @@ namespace SeldaLor {
 
         public WindowEntity GetWindowEntity(GameObject window)
         {
-            WindowEntity entity = window.GetComponent<WindowEntity>();
-            return entity;
+            return window.GetComponent<WindowEntity>();
         }
 
         public WindowController GetWindowController(GameObject window)
         {
-            WindowController entity = window.GetComponent<WindowController>();
-            return entity;
+            return window.GetComponent<WindowController>();
         }
 
         public WindowController GetWindowController(string id)
