@@ -24,7 +24,7 @@ namespace Host
             typeof(CacheManager), typeof(AnalyticsManager), typeof(IAPManager), typeof(UIChessManager), typeof(WidgetsManager),
             typeof(WindowsManager), typeof(SceneManager) };
 
-        /// <summary>Windows (design.md section 5): id, entity, controller, dialog mode.</summary>
+        /// <summary>Windows: id, entity, controller, dialog mode.</summary>
         static readonly (string id, Type entity, Type controller, bool dialog)[] Windows =
         {
             (IWLogin, typeof(LoginWindowEntity), typeof(LoginWindowController), false),
