@@ -28,14 +28,14 @@ public class DeveloperBar : MonoBehaviour {
             JObject data = new JObject();
             data["command"] = "user.transfer";
             data["amount"] = -100;
-            data["amount_type"] = 1;
+            data["amount_type"] = Constants.MTGold;
             Hlp.Callback.Receive("user.transfer.response", data);
         }
         else if(value == "test.diamond") {
             JObject data = new JObject();
             data["command"] = "user.transfer";
             data["amount"] = 100;
-            data["amount_type"] = 2;
+            data["amount_type"] = Constants.MTDiamond;
             Hlp.Callback.Receive("user.transfer.response", data);
         }
         else if(value.Equals("exit")) {

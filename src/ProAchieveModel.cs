@@ -60,11 +60,11 @@ public class ProAchieveModel : ModelConcrete {
   /// Type 1 is gold, 2 emerald, 5 plain XP text; any other type shows no award.
   /// </summary>
   protected void DetermineBonus(int bonusType, int bonusAmount) {
-    if (bonusType == 1) {
+    if (bonusType == SeldaLor.Constants.MTGold) {
       SetAward(bonusAmount.ToString(), Hlp.Sprite(SeldaLor.SpriteName.IconGoldMini));
-    } else if (bonusType == 2) {
+    } else if (bonusType == SeldaLor.Constants.MTDiamond) {
       SetAward(bonusAmount.ToString(), Hlp.Sprite(SeldaLor.SpriteName.IconEmeraldMini));
-    } else if (bonusType == 5) {
+    } else if (bonusType == SeldaLor.Constants.MTExpirience) {
       SetAward(bonusAmount.ToString() + " XP");
     }
   }

@@ -31,7 +31,7 @@ public class ProChamberView : MonoBehaviour
 
     protected void AddItem(JObject data)
     {
-        GameObject item         = (GameObject)GameObject.Instantiate(prefab);
+        GameObject item         = GameObject.Instantiate(prefab);
         ProProductView pv   = item.GetComponent<ProProductView>();
 
         int productId           = (int)data["id"];
@@ -49,7 +49,7 @@ public class ProChamberView : MonoBehaviour
         /* external payment properties */
         bool isExternal         = (int)data["is_external"] == 1;
 
-        if (isExternal || (productType == 3 && Hlp.IsIos()))
+        if (isExternal || (productType == SeldaLor.Constants.MTSubscribe && Hlp.IsIos()))
         {
             var product = Hlp.IAP.GetProduct(productNameId);
             if(product != null)
@@ -59,7 +59,7 @@ public class ProChamberView : MonoBehaviour
         }
         // For type 3, product_count is read as a number of months and shown as a pluralized month
         // label.
-        if (productType == 3)
+        if (productType == SeldaLor.Constants.MTSubscribe)
         {
             string eng = Hlp.Plural(intPrice, "id.str_5.mounth");
             stringPrice = Hlp.i18n(eng, intPrice.ToString());

@@ -16,7 +16,7 @@ public class ProGameCardView : MonoBehaviour
         textTime.text = UIStr.ShortTime(time);
 
         // Bet type 1 shows the gold icon. Any other value shows the emerald icon.
-        if(betType == 1) // GOLD
+        if(betType == Constants.MTGold)
             imageBetType.sprite = Hlp.Sprite(SpriteName.IconAngleGold);
         else
             imageBetType.sprite = Hlp.Sprite(SpriteName.IconAngleEmerald);

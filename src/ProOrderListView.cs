@@ -34,7 +34,7 @@ public class ProOrderListView : MonoBehaviour
                 // Only the status is copied across, so the other fields keep their first received
                 // values.
                 oldItem["status"] = item["status"];
-                if ((int)item["status"] == 4)
+                if ((int)item["status"] == SeldaLor.Constants.OSDeleted)
                     dataList.RemoveAt(index);
                 else
                     dataList[index] = oldItem;
@@ -50,7 +50,7 @@ public class ProOrderListView : MonoBehaviour
                 }
                     
             }
-            else if((int)item["status"] == 1) // NEW
+            else if((int)item["status"] == SeldaLor.Constants.OSNew)
             {
                 // add into data list
                 dataList.Add(item);
@@ -82,7 +82,7 @@ public class ProOrderListView : MonoBehaviour
         if (dataList == null)
         {
             dataList = new List<JObject>();
-            orders = new ProOrderPooledView[8];
+            orders = new ProOrderPooledView[SeldaLor.Constants.NCOrderItems];
             for (int i = 0; i < orders.Length; i++)
             {
                 orders[i] = CreateOrderInstance();

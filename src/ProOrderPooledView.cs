@@ -82,7 +82,7 @@ public class ProOrderPooledView : MonoBehaviour {
         int betType         = (int) data["bet_type"];
         // Emerald is the default icon; only bet_type 1 switches to gold.
         uiBetType.sprite    = Hlp.Sprite(SpriteName.IconEmeraldMini);
-        if (betType == 1) {
+        if (betType == Constants.MTGold) {
             uiBetType.sprite = Hlp.Sprite(SpriteName.IconGoldMini);
         }
 
@@ -215,13 +215,13 @@ public class ProOrderPooledView : MonoBehaviour {
         if (status != currentStatus) {
             status = currentStatus;
             switch (currentStatus) {
-                case 2:
+                case Constants.OSBlocked:
                     Lock();
                     break;
-                case 3:
+                case Constants.OSUnblocked:
                     Unlock();
                     break;
-                case 4:
+                case Constants.OSDeleted:
                     SlideOut();
                     break;
             }

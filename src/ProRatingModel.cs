@@ -40,7 +40,6 @@ public class ProRatingModel : ModelConcrete {
 
     ProProfileView view = controller.GetProfileView();
 
-    // Opens the profile for this player with mode 2.
-    view.Init(id, 2);
+    view.Init(id, Constants.IRProfileEnemyContent);
   }
 }

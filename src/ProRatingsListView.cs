@@ -54,15 +54,14 @@ public class ProRatingsListView : ProListViewComponent
         oldStatusId = statusId;
         oldCountryId = countryId;
 
-        Hlp.Request.DoGetRating(this, page, string.Empty, statusId, countryId, -1, 1);
+        Hlp.Request.DoGetRating(this, page, string.Empty, statusId, countryId, Constants.RSAll, Constants.IRRatingMain);
 
     }
 
     protected override void ResponseProccessing(string action, JObject args)
     {
-        // Only responses tagged with request id 1 are handled, which matches the id sent in
-        // RequestExecution.
-        if (action == "chess.rating.response" && (int)args["request_id"] == 1)
+        // Only responses tagged with the id sent in RequestExecution are handled.
+        if (action == "chess.rating.response" && (int)args["request_id"] == Constants.IRRatingMain)
         {
             AddPositionColumn(args);
             Hlp.Callback.Run(() => { Populate(args); });

@@ -17,13 +17,13 @@ public class ProReplaysListView : ProListViewComponent
 
     protected override void RequestExecution()
     {
-        Hlp.Request.DoGetReplayList(this, userId, page, search, 1);
+        Hlp.Request.DoGetReplayList(this, userId, page, search, SeldaLor.Constants.IRReplaysPast);
     }
 
     protected override void ResponseProccessing(string action, JObject args)
     {
-        // Handles only responses with request id 1, which matches the id used in the request.
-        if (action == "chess.list.response" && (int)args["request_id"] == 1)
+        // Handles only responses with the request id used in the request.
+        if (action == "chess.list.response" && (int)args["request_id"] == SeldaLor.Constants.IRReplaysPast)
         {
             Hlp.Callback.Run(() => { Populate(args); });
         }

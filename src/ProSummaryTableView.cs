@@ -30,7 +30,7 @@ public class ProSummaryTableView : MonoBehaviour {
         textProfit.text = IntToSignedString(win);
         textExp.text = IntToSignedString(xp);
 
-        if (betType == 1) {
+        if (betType == Constants.MTGold) {
             // gold
             SetSprite(Hlp.Sprite(SpriteName.IconGold));
         } else {

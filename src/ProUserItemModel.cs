@@ -88,7 +88,7 @@ public class ProUserItemModel : ModelConcrete {
     Hlp.VFX.PlayButtonClickSound();
 
     ProProfileView view = controller.GetProfileView();
-    view.Init(id, 4);
+    view.Init(id, Constants.IRProfileEnemyPopup);
   }
 
   /// <summary>
@@ -99,7 +99,7 @@ public class ProUserItemModel : ModelConcrete {
     var controller = (ContentEnemyProfile)ltcontroller.GetContent("id.content.enemy.profile");
     ProProfileView view = controller.GetProfileView();
 
-    view.Init(id, 2);
+    view.Init(id, Constants.IRProfileEnemyContent);
     Hlp.VFX.PlayButtonClickSound();
     ltcontroller.SetContent("id.content.enemy.profile");
   }
@@ -115,6 +115,6 @@ public class ProUserItemModel : ModelConcrete {
 
     Hlp.VFX.PlayButtonClickSound();
 
-    view.Init(id, 2);
+    view.Init(id, Constants.IRProfileEnemyContent);
   }
 }

@@ -37,7 +37,7 @@ namespace SeldaLor
             // that still sends an avatar.
             avatarPath = Hlp.Session.GetAvatar();
             // Request id 6 lets Receive tell this load reply apart from the save reply.
-            Hlp.Request.DoGetProfile(this, Hlp.Session.GetId(), 6);
+            Hlp.Request.DoGetProfile(this, Hlp.Session.GetId(), Constants.IRProfileOwnEdit);
         }
 
         protected void FillData(JObject args)
@@ -129,7 +129,7 @@ namespace SeldaLor
                 JProperty prop = args.Property("request_id");
                 if (prop != null)
                 {
-                    if ((int)prop.Value == 6)
+                    if ((int)prop.Value == Constants.IRProfileOwnEdit)
                     {
                         Hlp.Callback.Run(delegate ()
                         {
@@ -141,7 +141,7 @@ namespace SeldaLor
                 // Сохранение профиля
                 if (prop != null)
                 {
-                    if ((int)prop.Value == 7)
+                    if ((int)prop.Value == Constants.IRProfileSave)
                     {
                         Hlp.Callback.Run(delegate ()
                         {
@@ -184,7 +184,7 @@ namespace SeldaLor
             JObject result = JsonConvert.DeserializeObject<JObject>(json);
 
             // result: 0 - OK, 1 - BAD
-            if ((int)result["result"] == 0)
+            if ((int)result["result"] == Constants.ECNone)
             {
                 avatarPath = (string)result["data"];
                 webImageAvatar.SetImage(avatarPath);

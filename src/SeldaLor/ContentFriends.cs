@@ -10,7 +10,7 @@ namespace SeldaLor
         public override void OnShow()
         {
             // Friends list loads with parameter 2 before Init.
-            friendsListView.SetParams(2);
+            friendsListView.SetParams(Constants.IRFriendsContent);
             friendsListView.Init();
         }
     }

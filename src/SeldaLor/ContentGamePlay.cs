@@ -227,7 +227,7 @@ namespace SeldaLor
             switch (action)
             {
                 case "chess.move.response":
-                    if (UIChessManager.ReadInt(args, Constants.RKResult) == 0)
+                    if (UIChessManager.ReadInt(args, Constants.RKResult) == Constants.ECNone)
                         UpdateBars(args[Constants.RKUsers] as JArray);
                     break;
                 case "chess.watchers.response":
@@ -272,7 +272,7 @@ namespace SeldaLor
         protected void Answer(string action, JObject args, string title, string titleCli, string queryCli, Action<int> send)
         {
             // A refused answer (result 6: the offer was dropped by a move) carries no status.
-            if (!Hlp.Chess.IsGame() || Hlp.Chess.IsEndGame() || UIChessManager.ReadInt(args, Constants.RKResult) != 0)
+            if (!Hlp.Chess.IsGame() || Hlp.Chess.IsEndGame() || UIChessManager.ReadInt(args, Constants.RKResult) != Constants.ECNone)
                 return;
             int status = UIChessManager.ReadInt(args, Constants.RKStatus);
             if (status == Constants.ACRequestSend)

@@ -18,7 +18,7 @@ namespace SeldaLor
 
         public void Receive(string action, JObject args)
         {
-            if (action == "feedback.append.response" && Errors.Detect(args) == 0)
+            if (action == "feedback.append.response" && Errors.Detect(args) == Constants.ECNone)
             {
                 Hlp.Callback.Run(new Action(Success));
             }

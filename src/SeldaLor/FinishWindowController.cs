@@ -78,15 +78,15 @@ namespace SeldaLor
             if (winnerId == Hlp.Session.GetId())
             {
                 message = Hlp.i18n("id.str.you.are.win");
-                if (status == 1)
+                if (status == Constants.FSCheckMate)
                 {
                     message = message + ". " + Hlp.i18n("id.str.checkmated");
                 }
-                else if (status == 3)
+                else if (status == Constants.FSTimeOut)
                 {
                     message = message + ". " + Hlp.i18n("id.str.time.is.lost");
                 }
-                else if (status == 5)
+                else if (status == Constants.FSResigned)
                 {
                     message = message + ". " + Hlp.i18n("id.str.resigned.enemy");
                 }
@@ -103,15 +103,15 @@ namespace SeldaLor
             else
             {
                 message = Hlp.i18n("id.str.you.are.lose");
-                if (status == 1)
+                if (status == Constants.FSCheckMate)
                 {
                     message = message + ". " + Hlp.i18n("id.str.checkmated");
                 }
-                else if (status == 3)
+                else if (status == Constants.FSTimeOut)
                 {
                     message = message + ". " + Hlp.i18n("id.str.time.is.lost");
                 }
-                else if (status == 5)
+                else if (status == Constants.FSResigned)
                 {
                     message = message + ". " + Hlp.i18n("id.str.resigned.you");
                 }

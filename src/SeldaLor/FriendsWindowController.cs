@@ -6,7 +6,7 @@ namespace SeldaLor
 
         public void Init()
         {
-            friendsListView.SetParams(1);
+            friendsListView.SetParams(Constants.IRFriendsPopup);
             friendsListView.Init();
         }
     }

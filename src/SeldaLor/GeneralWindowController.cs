@@ -64,17 +64,17 @@ namespace SeldaLor
 
         public void Receive(string action, JObject args)
         {
-            if (action == "chess.join.response" && Errors.Detect(args) == 0)
+            if (action == "chess.join.response" && Errors.Detect(args) == Constants.ECNone)
             {
                 Hlp.RunSafe(EventConfirmationDialogue(args));
             }
 
-            if (action == "chess.cancel.response" && Errors.Detect(args) == 0)
+            if (action == "chess.cancel.response" && Errors.Detect(args) == Constants.ECNone)
             {
                 Hlp.RunSafe(EventCancelOrder());
             }
 
-            if (action == "chess.create.response" && Errors.Detect(args) == 0)
+            if (action == "chess.create.response" && Errors.Detect(args) == Constants.ECNone)
             {
                 Hlp.RunSafe(EventOrderCreated(args));
             }

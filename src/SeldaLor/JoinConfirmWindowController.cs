@@ -43,15 +43,15 @@ namespace SeldaLor
 
         public void ChangeTitle(int orderType)
         {
-            if (orderType == 0)
+            if (orderType == Constants.OTNormal)
             {
                 textTitle.text = Hlp.i18n("id.str.normal.attack");
             }
-            else if (orderType == 1)
+            else if (orderType == Constants.OTOffer)
             {
                 textTitle.text = Hlp.i18n("id.str.offer");
             }
-            else if (orderType == 2)
+            else if (orderType == Constants.OTRevenge)
             {
                 textTitle.text = Hlp.i18n("id.str.revenge");
             }
@@ -59,12 +59,12 @@ namespace SeldaLor
 
         public void ClickAcceptButton()
         {
-            Hlp.Request.DoConfirm(this, 1);
+            Hlp.Request.DoConfirm(this, Constants.CTAccept);
         }
 
         public void ClickCancelButton()
         {
-            Hlp.Request.DoConfirm(this, 2);
+            Hlp.Request.DoConfirm(this, Constants.CTCancel);
         }
 
         public IEnumerator CancelPlayer(ProThreeStateView stateView)
@@ -100,11 +100,11 @@ namespace SeldaLor
                 tmpState = playerStateView;
             }
 
-            if (status == 1)
+            if (status == Constants.CTAccept)
             {
                 tmpState.DoApply();
             }
-            else if (status == 2)
+            else if (status == Constants.CTCancel)
             {
                 StartCoroutine(CancelPlayer(tmpState));
             }

@@ -94,7 +94,7 @@ namespace SeldaLor
 
         public void Receive(string action, JObject args)
         {
-            if (action == "user.login.response" && Errors.Detect(args) == 0)
+            if (action == "user.login.response" && Errors.Detect(args) == Constants.ECNone)
             {
                 Hlp.RunSafe(OpenGeneralWindow(args));
             }
@@ -207,7 +207,7 @@ namespace SeldaLor
             Hlp.Json("https://game-server.example/api/oauth?platform=vkontakte&token=" + Uri.EscapeDataString(token),
                      delegate (JObject response)
                      {
-                         if (Errors.Detect(response) == 0)
+                         if (Errors.Detect(response) == Constants.ECNone)
                          {
                              Hlp.Request.DoLoginSocial(loginListener, (string) response["uid"]);
                          }
@@ -223,7 +223,7 @@ namespace SeldaLor
 
             Hlp.Json("https://game-server.example/api/oauth?platform=facebook&token=" + Uri.EscapeDataString(token), delegate (JObject response)
                 {
-                    if (Errors.Detect(response) == 0)
+                    if (Errors.Detect(response) == Constants.ECNone)
                     {
                         Hlp.Request.DoLoginSocial(loginListener, (string) response["uid"]);
                     }

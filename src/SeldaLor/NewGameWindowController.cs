@@ -55,10 +55,10 @@ namespace SeldaLor
             var maxTime = int.Parse(fieldMaxTime.text);
             var minRating = int.Parse(fieldMinRating.text);
             var maxRating = int.Parse(fieldMaxRating.text);
-            var selectedBetType = 1;
+            var selectedBetType = Constants.MTGold;
             if (toggleDiamond.isOn)
             {
-                selectedBetType = 2;
+                selectedBetType = Constants.MTDiamond;
             }
 
             Hlp.Request.DoCreateGame(GetGeneralController(), betId, selectedBetType, minTime, maxTime, minRating,

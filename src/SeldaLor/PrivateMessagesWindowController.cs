@@ -39,7 +39,7 @@ namespace SeldaLor
 
             if (tabLists[index].GetType() == typeof(ProFriendsListView))
             {
-                ((ProFriendsListView) tabLists[index]).SetParams(3);
+                ((ProFriendsListView) tabLists[index]).SetParams(Constants.IRFriendsPM);
             }
 
             tabLists[index].Init();

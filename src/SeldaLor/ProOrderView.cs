@@ -72,7 +72,7 @@ namespace SeldaLor
             uiBet.text = bet;
             this.status = status;
 
-            if (betType == 1)
+            if (betType == Constants.MTGold)
             {
                 uiBetType.sprite = Hlp.Sprite(SpriteName.IconGoldMini);
             }
@@ -82,7 +82,7 @@ namespace SeldaLor
             }
 
             // Status 2 blocks only Play; Close stays active.
-            if (status == 2)
+            if (status == Constants.OSBlocked)
             {
                 BlockOrder();
             }

@@ -59,7 +59,7 @@ namespace SeldaLor
         {
             // Only a register response whose args report zero errors leads to the automatic login;
             // any other action or an error result is ignored.
-            if (action == "user.register.response" && Errors.Detect(args) == 0)
+            if (action == "user.register.response" && Errors.Detect(args) == Constants.ECNone)
             {
                 // The login runs through the callback queue rather than directly inside the server
                 // handler.

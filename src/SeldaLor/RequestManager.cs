@@ -53,7 +53,7 @@ namespace SeldaLor {
             Listen("chess.result", listener);
 
             CommandChess command = (CommandChess)app.GetCommand("Chess");
-            command.SendGetgame(gameId, 1, 0);
+            command.SendGetgame(gameId, Constants.ACGameResult, 0);
         }
 
         public void DoGetMissions(IEventListener listener) {
@@ -67,14 +67,14 @@ namespace SeldaLor {
             Listen("chess.getgame.response", listener);
 
             CommandChess command = (CommandChess)app.GetCommand("Chess");
-            command.SendGetgame(gameId, 0, 1);
+            command.SendGetgame(gameId, Constants.ACGameReplay, Constants.IRGameReplayView);
         }
         
         public void DoGetSpectatorView(IEventListener listener, int gameId) {
             Listen("chess.getgame.response", listener);
             
             CommandChess command = (CommandChess)app.GetCommand("Chess");
-            command.SendOnlineSpectatorSubscribe(gameId, 2);
+            command.SendOnlineSpectatorSubscribe(gameId, Constants.IRGameOnlineView);
         }
         
         public void DoGetSpectatorUnsubscribe() {            
@@ -113,7 +113,7 @@ namespace SeldaLor {
             Hlp.Session.SetLastPassword(password);
             Hlp.Session.SetLastUsername(username);
 
-            Hlp.Session.SetLoginMethod(0);
+            Hlp.Session.SetLoginMethod(Constants.LMStandart);
         }
 
         public void DoLoginAnonym(IEventListener listener) {
@@ -122,7 +122,7 @@ namespace SeldaLor {
             CommandUser command = (CommandUser)app.GetCommand("User");
             command.SendLoginAnonym(Hlp.Session.DeviceId());
 
-            Hlp.Session.SetLoginMethod(1);
+            Hlp.Session.SetLoginMethod(Constants.LMAnonym);
         }
 
         public void DoLoginSocial(IEventListener listener, string uid) {
@@ -132,7 +132,7 @@ namespace SeldaLor {
             command.SendLoginAnonym(uid);
 
             Hlp.Session.SetLastSocial(uid);
-            Hlp.Session.SetLoginMethod(2);
+            Hlp.Session.SetLoginMethod(Constants.LMSocial);
         }
 
         public void DoLogout(IEventListener listener) {
@@ -209,7 +209,7 @@ namespace SeldaLor {
         public void DoSubcribe(IEventListener listener, int status) {
             Listen("chess.listen.response", listener);
 
-            if (status == 1) {
+            if (status == Constants.ACListenOn) {
                 Listen("chess.orders.response", listener);
             } else {
                 RemoveListener("chess.orders.response", listener);
@@ -300,23 +300,21 @@ namespace SeldaLor {
         }
 
         public void DoSaveProfile(IEventListener listener, string avatar, string about, string name, string surename, string birthDay, int isMale, int idCountry) {
-            int op = 7;
             int id = Hlp.Session.GetId();
 
             Listen("user.profile.response", listener);
 
             CommandUser command = (CommandUser)app.GetCommand("User");
-            command.SendSave(id, avatar, about, name, surename, birthDay, isMale, idCountry, op);
+            command.SendSave(id, avatar, about, name, surename, birthDay, isMale, idCountry, Constants.IRProfileSave);
         }
 
         public void DoSaveAvatar(IEventListener listener, string avatar) {
-            int op = 8;
             int id = Hlp.Session.GetId();
 
             Listen("user.profile.response", listener);
 
             CommandUser command = (CommandUser)app.GetCommand("User");
-            command.SendSaveAvatar(id, avatar, op);
+            command.SendSaveAvatar(id, avatar, Constants.IRProfileSaveAvatarOnly);
         }
 
         public void DoMessageSendPM(IEventListener listener, int receiverId, bool forGameChat, string message, int requestId) {
@@ -324,9 +322,7 @@ namespace SeldaLor {
 
             CommandChat command = (CommandChat)app.GetCommand("Chat");
 
-            int forGameChat_INT = forGameChat ? 1 : 0;
-
-            command.SendSend(receiverId, forGameChat_INT, message, requestId);
+            command.SendSend(receiverId, forGameChat ? 1 : 0, message, requestId);
         }
 
         public void DoGetMessagesPM(IEventListener listener, int requestId, int receiverId, int gameId, int page) {
@@ -636,7 +632,7 @@ namespace SeldaLor {
             GeneralWindowController controller = (GeneralWindowController)Hlp.GetController("id.window.general");
             string amountStr = UIStr.SignedInt(amount);
 
-            if (type == 1) { //Gold
+            if (type == Constants.MTGold) {
                 Sprite goldSprite = Hlp.Sprite(SpriteName.IconGold);
 
                 Hlp.Session.SetGolds(Hlp.Session.GetGoldCount() + amount);
@@ -650,7 +646,7 @@ namespace SeldaLor {
                 Goods(goldSprite, amountStr, () => {
                     controller.AddGolds(amount);
                 });
-            } else if (type == 2) { //Emeralds
+            } else if (type == Constants.MTDiamond) {
                 Sprite emeraldSprite = Hlp.Sprite(SpriteName.IconEmerald);
 
                 Hlp.Session.SetDiamonds(Hlp.Session.GetDiamondCount() + amount);
@@ -662,7 +658,7 @@ namespace SeldaLor {
                 Goods(emeraldSprite, amountStr, () => {
                     controller.AddEmeralds(amount);
                 });
-            } else if (type == 3) { //VIP
+            } else if (type == Constants.MTSubscribe) {
                 Hlp.Session.SetVIP(true);
 
                 Sprite vipSprite = Hlp.Sprite(SpriteName.IconVIP);
@@ -731,11 +727,11 @@ namespace SeldaLor {
                 if(Hlp.Session.IsLogin()) {
                     LoginWindowController windowController = (LoginWindowController)Hlp.GetController("id.window.login");
 
-                    if(Hlp.Session.GetLoginMethod() == 0) {
+                    if(Hlp.Session.GetLoginMethod() == Constants.LMStandart) {
                         Hlp.Request.DoLogin(windowController, Hlp.Session.GetUsername(), Hlp.Session.GetLastPassword());
-                    } else if(Hlp.Session.GetLoginMethod() == 1) {
+                    } else if(Hlp.Session.GetLoginMethod() == Constants.LMAnonym) {
                         Hlp.Request.DoLoginAnonym(windowController);
-                    } else if (Hlp.Session.GetLoginMethod() == 2) {
+                    } else if (Hlp.Session.GetLoginMethod() == Constants.LMSocial) {
                         Hlp.Request.DoLoginSocial(windowController, Hlp.Session.GetLastSocial());
                     }
                 }

@@ -59,7 +59,7 @@ namespace SeldaLor
         public void Receive(string action, JObject args)
         {
             // Only an accepted order clears the form; a refused one shows its error.
-            if (action.Equals("cash.order.response") && Errors.Detect(args) == 0)
+            if (action.Equals("cash.order.response") && Errors.Detect(args) == Constants.ECNone)
             {
                 Hlp.Callback.Run(this.EventAccepted);
             }

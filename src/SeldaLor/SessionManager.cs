@@ -209,7 +209,7 @@ namespace SeldaLor
             {
                 int result = (int)args["result"];
                 string key = (string)args["key"];
-                if (result == 0)
+                if (result == Constants.ECNone)
                 {
                     string currentVal = (string)args["value"];
                     int valInt = int.Parse(currentVal);
@@ -238,7 +238,7 @@ namespace SeldaLor
                     }
                 } else
                 {
-                    if (result == 6)
+                    if (result == Constants.ECNoData)
                     {
                         switch (key)
                         {

@@ -443,7 +443,7 @@ namespace VelveLia
             if (game == null || ReadInt(args, Constants.RKIdGame) != gameId || state == ChessBoardState.ReplayView || state == ChessBoardState.OfflineGame)
                 return;
             waiting = false;
-            if (ReadInt(args, Constants.RKResult) != 0)
+            if (ReadInt(args, Constants.RKResult) != Constants.ECNone)
                 Redraw();
             else if (!AddMove(args[Constants.RKMove].ToObject<int[]>()))
                 Debuger.LogError("Move does not fit the game: " + args[Constants.RKMove]);

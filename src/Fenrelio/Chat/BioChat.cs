@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using Fenrelio.Chat.Enum;
 using Fenrelio.Event;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -49,8 +50,8 @@ namespace Fenrelio.Chat
         {
             int type = args.Value<int>("type");
             uint id = args.Value<uint>("id");
-            if (type == 2 && id == 0) throw new System.Exception("Не указан id группы");
-            if (type == 3 && id == 0) throw new System.Exception("Не указан id пользователя");
+            if (type == ChatTypes.Group && id == 0) throw new System.Exception("Не указан id группы");
+            if (type == ChatTypes.Private && id == 0) throw new System.Exception("Не указан id пользователя");
             if (type == this.chatType)
             {
                 if (id == 0 || this.id == id)
