@@ -30,11 +30,11 @@ public class ProRatingModel : ModelConcrete {
   /// The back link id lets the enemy profile return to the calling content.
   /// </summary>
   public void OnClickItem(string backLinkContentId) {
-    var ltcontroller = (GeneralWindowController)Hlp.GetController("id.window.general");
-    var controller = (ContentEnemyProfile)ltcontroller.GetContent("id.content.enemy.profile");
+    var generalController = (GeneralWindowController)Hlp.GetController("id.window.general");
+    var controller = (ContentEnemyProfile)generalController.GetContent("id.content.enemy.profile");
 
     controller.SetBackContentId(backLinkContentId);
-    ltcontroller.SetContent("id.content.enemy.profile");
+    generalController.SetContent("id.content.enemy.profile");
 
     Hlp.VFX.PlayButtonClickSound();
 

@@ -95,21 +95,21 @@ public class ProUserItemModel : ModelConcrete {
   /// Profile is initialised before the content is switched in this overload.
   /// </summary>
   public void OnClickItemInContent() {
-    var ltcontroller = (GeneralWindowController)Hlp.GetController("id.window.general");
-    var controller = (ContentEnemyProfile)ltcontroller.GetContent("id.content.enemy.profile");
+    var generalController = (GeneralWindowController)Hlp.GetController("id.window.general");
+    var controller = (ContentEnemyProfile)generalController.GetContent("id.content.enemy.profile");
     ProProfileView view = controller.GetProfileView();
 
     view.Init(id, Constants.IRProfileEnemyContent);
     Hlp.VFX.PlayButtonClickSound();
-    ltcontroller.SetContent("id.content.enemy.profile");
+    generalController.SetContent("id.content.enemy.profile");
   }
 
   public void OnClickItemInContent(string backLinkContentId) {
-    var ltcontroller = (GeneralWindowController)Hlp.GetController("id.window.general");
-    var controller = (ContentEnemyProfile)ltcontroller.GetContent("id.content.enemy.profile");
+    var generalController = (GeneralWindowController)Hlp.GetController("id.window.general");
+    var controller = (ContentEnemyProfile)generalController.GetContent("id.content.enemy.profile");
 
     controller.SetBackContentId(backLinkContentId);
-    ltcontroller.SetContent("id.content.enemy.profile");
+    generalController.SetContent("id.content.enemy.profile");
 
     ProProfileView view = controller.GetProfileView();
 
