@@ -49,7 +49,7 @@ public class ProChamberView : MonoBehaviour
         /* external payment properties */
         bool isExternal         = (int)data["is_external"] == 1;
 
-        if (isExternal || (productType == SeldaLor.Constants.MTSubscribe && Hlp.IsIos()))
+        if (isExternal || (productType == 3 && Hlp.IsIos()))
         {
             var product = Hlp.IAP.GetProduct(productNameId);
             if(product != null)
@@ -59,7 +59,7 @@ public class ProChamberView : MonoBehaviour
         }
         // For type 3, product_count is read as a number of months and shown as a pluralized month
         // label.
-        if (productType == SeldaLor.Constants.MTSubscribe)
+        if (productType == 3)
         {
             string eng = Hlp.Plural(intPrice, "id.str_5.mounth");
             stringPrice = Hlp.i18n(eng, intPrice.ToString());

@@ -22,7 +22,7 @@ public class ProProductView : MonoBehaviour {
 
         // On iOS, products of type 3 hide the currency icon and anchor the price to the middle
         // right, 5 units in.
-        if ( model.GetProductType() == SeldaLor.Constants.MTSubscribe && pIcon != null && Hlp.IsIos() )
+        if ( model.GetProductType() == 3 && pIcon != null && Hlp.IsIos() )
         {
             pIcon.gameObject.SetActive(false);
             textPriceValue.rectTransform.SetAnchor(AnchorPresets.MiddleRight, -5f, 0f);
@@ -48,16 +48,16 @@ public class ProProductView : MonoBehaviour {
         }
 
         // On iOS, type 3 always goes through IAP, even when the product is not external.
-        if ( model.GetProductType() == SeldaLor.Constants.MTSubscribe && Hlp.IsIos() ) {
+        if ( model.GetProductType() == 3 && Hlp.IsIos() ) {
             Hlp.IAP.SetLastPurchase(model);
             Hlp.IAP.Purchase(model.GetProductId());
             return;
         }
 
         string bundle = Hlp.i18n("id.str.gold");
-        if (model.GetProductType() == SeldaLor.Constants.MTDiamond) {
+        if (model.GetProductType() == 2) { // emeralds
             bundle = Hlp.i18n("id.str.emeralds");
-        } else if (model.GetProductType() == SeldaLor.Constants.MTSubscribe) {
+        } else if (model.GetProductType() == 3) { // subscription
             bundle = Hlp.i18n("id.str.subscription");
         }
         string title = Hlp.i18n("id.str.title.confirm.buy");
