@@ -99,7 +99,7 @@ namespace Server
 
     public class CashOrder
     {
-        public int Id, Amount, Status;
+        public int Id, Amount;
         public string Data;
         public DateTime Created = DateTime.Now;
     }

@@ -1,5 +1,5 @@
 // Stand-in for the game server: shop products (Data/products.json), purchases against the balance,
-// VIP subscription, and payout orders with their history (each keeps the status it was made with).
+// VIP subscription, and payout orders with their history (each stays new: no back office handles payouts here).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,7 +37,7 @@ namespace Server
                 amount = o.Amount.ToString(),
                 money_amount = (o.Amount / 100m).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture),
                 created = D(o.Created),
-                status = o.Status
+                status = 0
             }))));
         }
 
